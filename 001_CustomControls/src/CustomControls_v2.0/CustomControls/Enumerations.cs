@@ -1,0 +1,8 @@
+namespace CustomControls
+{
+	public enum Highlight
+	{
+		Diffuse,
+		Elliptical
+	}
+}

@@ -1,0 +1,190 @@
+namespace MileVan.Model
+{
+    public class P0276DataModel 
+    {
+        public string ProductID
+        {
+            get;
+            set;
+        }
+
+        public string DevName
+        {
+            get;
+            set;
+        }
+
+
+        public string DevCode
+        {
+            get;
+            set;
+        }
+
+        public object DataContext
+        {
+            get;
+            set;
+        }
+
+        public byte StationNum
+        {
+            get;
+            set;
+        }
+
+        public bool bDevRunStatus
+        {
+            get;
+            set;
+        }
+
+        public string DispDataType
+        {
+            get;
+            set;
+        }
+
+
+        public string wdUnit
+        {
+            get;
+            set;
+        }
+
+
+        public string tmUnit
+        {
+            get;
+            set;
+        }
+
+
+        public short wdBits
+        {
+            get;
+            set;
+        }
+
+
+        public string wdMax
+        {
+            get;
+            set;
+        }
+
+
+        public string wdMin
+        {
+            get;
+            set;
+        }
+
+
+        public string crm
+        {
+            get;
+            set;
+        }
+
+
+        public string ctsn
+        {
+            get;
+            set;
+        }
+
+
+        public string csn
+        {
+            get;
+            set;
+        }
+
+
+        public string wdPV
+        {
+            get;
+            set;
+        }
+
+
+        public string wdSV
+        {
+            get;
+            set;
+        }
+
+
+        public string tmPV
+        {
+            get;
+            set;
+        }
+
+
+        public string tmSV
+        {
+            get;
+            set;
+        }
+
+
+        public string rts
+        {
+            get;
+            set;
+        }
+
+
+        public string bjState
+        {
+            get;
+            set;
+        }
+
+        public string wdyc
+        {
+            get;
+            set;
+        }
+        public string cwbj
+        {
+            get;
+            set;
+        }
+        public string qwbj
+        {
+            get;
+            set;
+        }
+        public string dswbj
+        {
+            get;
+            set;
+        }
+        public string gswbj
+        {
+            get;
+            set;
+        }
+        public string mzt
+        {
+            get;
+            set;
+        }
+        public string jrsc
+        {
+            get;
+            set;
+        }
+
+
+
+        public string UpdateTime { get; set; }
+
+        
+
+        
+    }
+}

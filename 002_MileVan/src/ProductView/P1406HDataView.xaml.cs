@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Collections.ObjectModel;
+using System.Timers;
+using CustomControls;
+using NPOI.HPSF;
+using NPOI.HSSF.UserModel;
+using NPOI.HSSF.Util;
+using NPOI.SS.UserModel;
+using NPOI.SS.Util;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using System.IO;
+using Font = iTextSharp.text.Font;
+
+namespace MileVan.ProductView
+{
+    /// <summary>
+    /// P1406HDataView.xaml 的交互逻辑
+    /// </summary>
+    public partial class P1406HDataView : UserControl
+    {
+        #region 公有成员
+        public ObservableCollection<MileVan.Model.P1406DataModel> lstDataModel = new ObservableCollection<MileVan.Model.P1406DataModel>();
+
+        private MileVan.Model.P1406DataModel mDataConfig = new Model.P1406DataModel();//该工站DataConfig配置缓存
+
+        public byte iStationID = 0;//工站号  
+        private List<DataModel> mDataSource = new List<DataModel>();
+        private string mBeginTime = "";
+        private string mEndTime = "";
+        string tempUnit = "℃";
+        string lightUnit = "级";
+        string TimeUnit = "min";
+        string HumUnit = "%RH";
+        string strDataDispType = "温度";
+        public HDataReceiveDelegate dgtDataSource = null;
+
+        private static BaseFont BF_Light = BaseFont.CreateFont(string.Format("{0}/simfang.ttf", AppDomain.CurrentDomain.SetupInformation.ApplicationBase), BaseFont.IDENTITY_H, BaseFont.EMBEDDED);
+        private Font mFont = new Font(BF_Light, 9);
+        List<string> mColumnHeaderText = new List<string>();
+        string startTime = "起始时间";
+        string endTime = "终止时间";
+        string rowID = "序号";
+        string sthDevName = "设备名称";
+        string sthOperator = "操作人";
+
+        #endregion
+
+        #region 属性
+
+        public P1406HDataView()
+        {
+            InitializeComponent();
+            dataGrid.ItemsSource = lstDataModel;
+        }
+        #endregion
+        #region 切换数据显示
+        public void SwitchDataDisplay(string dataName)
+        {
+            for (int iCount = 0; iCount < lstDataModel.Count; iCount++)
+            {
+                DataModel curDataModel = new DataModel();
+                curDataModel.Date = DateTime.Parse(lstDataModel[iCount].UpdateTime);
+                if (dataName.Equals("温度") || dataName.Equals("Temperature"))
+                    curDataModel.Value1 = Convert.ToDouble(lstDataModel[iCount].wdPV);
+                else if (dataName.Equals("速度") || dataName.Equals("Speed"))
+                    curDataModel.Value1 = Convert.ToDouble(lstDataModel[iCount].sdPV);
+                else
+                    curDataModel.Value1 = Convert.ToDouble(lstDataModel[iCount].bhwdPV);
+                if (dgtDataSource != null)
+                    dgtDataSource(curDataModel, 0);
+            }
+        }
+        #endregion
+        #region 导出数据到EXCEL
+        public void SafeDataToExcel(string filepath, string devName)
+        {
+            int iCount = lstDataModel.Count;
+            if (iCount <= 0)
+                return;
+            var workbook = new HSSFWorkbook();
+
+            DocumentSummaryInformation dsf = PropertySetFactory.CreateDocumentSummaryInformation();
+            dsf.Company = "示例仪器厂";
+            workbook.DocumentSummaryInformation = dsf;
+
+            SummaryInformation si = PropertySetFactory.CreateSummaryInformation();
+            si.Subject = devName + "历史数据";
+            workbook.SummaryInformation = si;
+
+            CellStyle style = workbook.CreateCellStyle();
+            //水平居中对齐
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+
+            for (int num = 0; num < iCount / 60000 + 1; num++)
+            {
+                Sheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", num + 1));
+                sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
+ 
+                int offset = 0;
+
+                Row rowDevName = sheet.CreateRow(offset);
+                rowDevName.CreateCell(0).SetCellValue(devName);
+                rowDevName.GetCell(0).CellStyle = style;
+                offset++;
+                rowDevName = sheet.CreateRow(offset);
+                rowDevName.CreateCell(0).SetCellValue(sthDevName);
+                rowDevName.GetCell(0).CellStyle = style;
+                rowDevName.CreateCell(1).SetCellValue(devName);
+                rowDevName.GetCell(1).CellStyle = style;   
+                rowDevName.CreateCell(4).SetCellValue(sthOperator);
+                rowDevName.GetCell(4).CellStyle = style; 
+                rowDevName.CreateCell(5).SetCellValue(ValsaZa.CommonInterface.UserID);
+                rowDevName.GetCell(5).CellStyle = style;
+                offset++;
+                rowDevName = sheet.CreateRow(offset);
+                rowDevName.CreateCell(0).SetCellValue(startTime);
+                rowDevName.GetCell(0).CellStyle = style;
+                sheet.AddMergedRegion(new CellRangeAddress(offset, offset, 1, 2));
+                rowDevName.CreateCell(1).SetCellValue(lstDataModel[0].UpdateTime);
+                rowDevName.GetCell(1).CellStyle = style;
+                rowDevName.CreateCell(4).SetCellValue(endTime);
+                rowDevName.GetCell(4).CellStyle = style;
+                sheet.AddMergedRegion(new CellRangeAddress(offset, offset, 5, 6));
+                rowDevName.CreateCell(5).SetCellValue(lstDataModel[iCount - 1].UpdateTime);
+                rowDevName.GetCell(5).CellStyle = style;
+                offset += 2;
+                Row headerRow = sheet.CreateRow(offset);
+                headerRow.CreateCell(0).SetCellValue(rowID);
+                headerRow.GetCell(0).CellStyle = style;
+                for (int num2 = 0; num2 < mColumnHeaderText.Count; num2++)
+                {
+                    headerRow.CreateCell(num2 + 1).SetCellValue(mColumnHeaderText[num2]);
+                    headerRow.GetCell(num2 + 1).CellStyle = style;
+                }
+                int curCSV = iCount - num * 60000;
+                if (curCSV > 60000)
+                    curCSV = 60000;
+                offset++;
+                for (int i = 0; i < curCSV; i++)
+                {
+                    Row dataRow = sheet.CreateRow(offset);
+
+                    dataRow.CreateCell(0).SetCellValue((i + 1).ToString());
+                    dataRow.GetCell(0).CellStyle = style;
+                    dataRow.CreateCell(1).SetCellValue(lstDataModel[i + num * 60000].UpdateTime);
+                    dataRow.GetCell(1).CellStyle = style;
+                    dataRow.CreateCell(2).SetCellValue(lstDataModel[i + num * 60000].wdPV);
+                    dataRow.GetCell(2).CellStyle = style;
+                    dataRow.CreateCell(3).SetCellValue(lstDataModel[i + num * 60000].wdSV);
+                    dataRow.GetCell(3).CellStyle = style;
+                    dataRow.CreateCell(4).SetCellValue(lstDataModel[i + num * 60000].sdPV);
+                    dataRow.GetCell(4).CellStyle = style;
+                    dataRow.CreateCell(5).SetCellValue(lstDataModel[i + num * 60000].sdSV);
+                    dataRow.GetCell(5).CellStyle = style;
+                    dataRow.CreateCell(6).SetCellValue(lstDataModel[i + num * 60000].bhwdPV);
+                    dataRow.GetCell(6).CellStyle = style;
+                    dataRow.CreateCell(7).SetCellValue(lstDataModel[i + num * 60000].bhwdSV);
+                    dataRow.GetCell(7).CellStyle = style;
+                    dataRow.CreateCell(8).SetCellValue(lstDataModel[i + num * 60000].tmPV);
+                    dataRow.GetCell(8).CellStyle = style;
+                    dataRow.CreateCell(9).SetCellValue(lstDataModel[i + num * 60000].tmSV);
+                    dataRow.GetCell(9).CellStyle = style;
+                    dataRow.CreateCell(10).SetCellValue(lstDataModel[i + num * 60000].rts);
+                    dataRow.GetCell(10).CellStyle = style;
+                    dataRow.CreateCell(11).SetCellValue(lstDataModel[i + num * 60000].MotorDir);
+                    dataRow.GetCell(11).CellStyle = style;
+                    dataRow.CreateCell(12).SetCellValue(lstDataModel[i + num * 60000].csn);
+                    dataRow.GetCell(12).CellStyle = style;
+                    offset++;
+                } 
+            }
+       
+            using (FileStream stream = new FileStream(filepath, FileMode.Create))
+            {
+                workbook.Write(stream);
+            }
+            workbook = null;
+        }
+ 
+        private PdfPCell GetCell(string content, bool bCenter = true)
+        {
+            PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
+            if (bCenter)
+            {
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
+                cell.HorizontalAlignment = Element.ALIGN_CENTER;
+            }
+            return cell;
+        }
+
+        private void SafeDataToPdf(string filepath, string devName)
+        {
+            try
+            {
+                Rectangle rec = new Rectangle(895, 1242);
+                Document doc = new Document(rec, 1, 1, 30, 30);
+                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                doc.Open();
+                PdfPTable table = new PdfPTable(1);
+                table.AddCell(GetCell(devName, true));
+                doc.Add(table);
+                PdfPTable table1 = new PdfPTable(4);
+                //设置各列单元格宽度
+                float[] widths = { 20f, 40f, 20f, 40f };
+                table1.SetWidths(widths);
+                table1.AddCell(GetCell(startTime, true));
+                table1.AddCell(GetCell(lstDataModel[0].UpdateTime, true));
+                table1.AddCell(GetCell(endTime, true));
+                table1.AddCell(GetCell(lstDataModel[lstDataModel.Count - 1].UpdateTime, true));
+                doc.Add(table1);
+                //设置表格为13列
+                PdfPTable table2 = new PdfPTable(13);
+                //设置各列单元格宽度
+                float[] widths1 = { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
+                table2.SetWidths(widths1);
+                table2.AddCell(GetCell(rowID, true));
+                for (int i = 0; i < mColumnHeaderText.Count; i++)
+                    table2.AddCell(GetCell(mColumnHeaderText[i], true));
+                doc.Add(table2);
+                for (int i = 0; i < lstDataModel.Count; i++)
+                {
+                    PdfPTable table4 = new PdfPTable(13);
+                    float[] widths2 = { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
+                    table4.SetWidths(widths2);
+                    table4.AddCell(GetCell((i + 1).ToString(), true));
+                    table4.AddCell(GetCell(lstDataModel[i].UpdateTime, true));
+                    table4.AddCell(GetCell(lstDataModel[i].wdPV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].wdSV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].sdPV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].sdSV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].bhwdPV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].bhwdSV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].tmPV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].tmSV, true));
+                    table4.AddCell(GetCell(lstDataModel[i].rts, true));
+                    table4.AddCell(GetCell(lstDataModel[i].MotorDir, true));
+                    table4.AddCell(GetCell(lstDataModel[i].csn, true));  
+                    doc.Add(table4);
+                }
+
+                doc.Close();
+            }
+            catch (Exception ex) { }
+        }
+        #endregion
+        #region 导出数据
+        public void ExportData(string filepath, string devName)
+        {
+            int iCount = lstDataModel.Count;
+            if (iCount <= 0)
+                return;
+            mColumnHeaderText.Clear();
+            if (ValsaZa.CommonInterface.language.Equals("英文"))
+            {
+                startTime = "Start Time";
+                endTime = "End Time";
+                rowID = "Number";
+                sthDevName = "Equipment Name";
+                sthOperator = "Operator";
+                 
+            }
+            for (int i = 0; i < dataGrid.Columns.Count; i++)
+                mColumnHeaderText.Add(dataGrid.Columns[i].Header.ToString());
+
+            filepath = filepath.TrimEnd(" ".ToCharArray());
+            if (filepath.EndsWith("xls") || filepath.EndsWith("XLS"))
+                SafeDataToExcel(filepath, devName);
+            if (filepath.EndsWith("pdf") || filepath.EndsWith("PDF"))
+                SafeDataToPdf(filepath, devName);
+
+        }
+        #endregion
+
+        #region 添加一条新数据
+        public void AddData(object _object)
+        {
+            Model.P1406DataModel mDataModel = new Model.P1406DataModel();
+            Model.P1406DataModel mDataModel1 = (Model.P1406DataModel)(_object);
+
+            mDataModel.ybzt = mDataModel1.ybzt;
+            mDataModel.wdUnit = mDataModel1.wdUnit;
+            mDataModel.wdMin = mDataModel1.wdMin;
+            mDataModel.wdMax = mDataModel1.wdMax;
+            mDataModel.sdMin = mDataModel1.sdMin;
+            mDataModel.sdMax = mDataModel1.sdMax;
+            mDataModel.wdPV = mDataModel1.wdPV;
+            mDataModel.wdSV = mDataModel1.wdSV;
+            mDataModel.sdPV = mDataModel1.sdPV;
+            mDataModel.sdSV = mDataModel1.sdSV;
+            mDataModel.tmPV = mDataModel1.tmPV;
+            mDataModel.tmSV = mDataModel1.tmSV;
+            mDataModel.csn = mDataModel1.csn;
+            mDataModel.bhwdPV = mDataModel1.bhwdPV;
+            mDataModel.csm = mDataModel1.csm;
+            mDataModel.sdSelected = mDataModel1.sdSelected;
+            mDataModel.tmMode = mDataModel1.tmMode;
+            mDataModel.rts = mDataModel1.rts;
+            mDataModel.MotorDir = mDataModel1.MotorDir;
+            mDataModel.bhwdSV = mDataModel1.bhwdSV;
+            mDataModel.UpdateTime = mDataModel1.UpdateTime;
+            DataModel curDataModel = new DataModel();
+            curDataModel.Date = DateTime.Parse(mDataModel.UpdateTime);
+            curDataModel.Value1 = Convert.ToDouble(mDataModel.wdPV);
+            if (dgtDataSource != null)
+                dgtDataSource(curDataModel, 0);
+            dataGrid.Dispatcher.Invoke(new Action(() =>
+            {
+                lstDataModel.Add(mDataModel);
+
+            }), new object[0]);
+        }
+        #endregion
+    }
+}
