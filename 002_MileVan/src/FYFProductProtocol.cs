@@ -141,7 +141,8 @@ namespace ValsaZa
                  SqlText(ProductID));
            initFlag = 1;
             bInitDataFinished = true;
-           return sql;
+            mFYFDataModel.UpdateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+           return mFYFDataModel;
         }
         /// <summary>
         /// 生成系统运行状态控制命令
@@ -522,6 +523,11 @@ namespace ValsaZa
 
             }
             return sql;
+        }
+
+        public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
+        {
+            return "";
         }
     }
 }

@@ -117,6 +117,8 @@ namespace ValsaZa.ProductProtocol
                     iIndex = iIndex + 2;
                     strSQL = String.Format("UPDATE [5377-realdatatable] SET TempVal='{0}', TimerVal='{1}', AidTemp='{2}',TempSettingVal='{3}',TimerSettingVal='{4}', CurrentSection='{5}', CurrentCircle='{6}',TotalSections='{7}',TotalCircles='{8}',UpdateTime='{9}',RunMode='{10}' WHERE  ProductID='{11}'", mLHRHDataModel.TempVal, mLHRHDataModel.TimerVal, mLHRHDataModel.AidTemp, mLHRHDataModel.TempSettingVal, mLHRHDataModel.TimerSettingVal,  mLHRHDataModel.CurrentSectionNum, mLHRHDataModel.CurrentCicleNum, mLHRHDataModel.TotalSectionNum, mLHRHDataModel.TotalCicleNum, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), mLHRHDataModel.iRunMode, EscapeSql(ProductID));
                     bWriteConfigEnable = true;
+                    mLHRHDataModel.UpdateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    return mLHRHDataModel;
                 }
             }
 
@@ -400,6 +402,11 @@ namespace ValsaZa.ProductProtocol
             }
             catch { }
             return strSQL;
+        }
+
+        public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
+        {
+            return "";
         }
     }
 }

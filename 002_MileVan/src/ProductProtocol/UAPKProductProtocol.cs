@@ -2,9 +2,7 @@ using System;
 using ValsaZa;
 using MileVan.Model;
 using System.Windows;
-using MileVan.WinForm;
 using System.Data.SQLite;
-using MileVan.BLL;
 using Newtonsoft.Json;
 
 namespace MileVan.ProductProtocol
@@ -180,7 +178,7 @@ namespace MileVan.ProductProtocol
 
         public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
         {
-            throw new NotImplementedException();
+            return "";
         }
 
         #endregion

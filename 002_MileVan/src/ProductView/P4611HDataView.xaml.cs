@@ -19,7 +19,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Abt.Controls.SciChart.Model.DataSeries;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;

@@ -18,7 +18,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 
-using Abt.Controls.SciChart.Model.DataSeries;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;

@@ -10,7 +10,6 @@ using NPOI.SS.UserModel;
 using NPOI.SS.Util;
 using System.Collections.ObjectModel;
 using MileVan.Model;
-using Abt.Controls.SciChart.Visuals.Axes;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 namespace MileVan.ProductView

@@ -11,7 +11,6 @@ using NPOI.SS.Util;
 using System.Collections.ObjectModel;
 using MileVan.ProductProtocol;
 using MileVan.Model;
-using Abt.Controls.SciChart.Visuals.Axes;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 namespace MileVan.ProductView

@@ -463,7 +463,7 @@ namespace ValsaZa.ProductProtocol
 
         public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
         {
-            return null;
+            return "";
         }
         #endregion
 

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ValsaZa.Model;
-using ValsaZa.Services.Device;
 using System;
 using System.Linq;
 
@@ -505,6 +504,11 @@ namespace ValsaZa.ProductProtocol
         static string SqlEscape(string value)
         {
             return value == null ? "" : value.Replace("'", "''");
+        }
+
+        public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
+        {
+            return "";
         }
     }
 }

@@ -105,5 +105,10 @@ namespace MileVan.ProductProtocol
             bInitDataFinished = true;
             return mDataModel;
         }
+
+        public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
+        {
+            return "";
+        }
     }
 }

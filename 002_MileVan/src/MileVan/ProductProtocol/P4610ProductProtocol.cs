@@ -131,5 +131,10 @@ namespace MileVan.ProductProtocol
             return mDataModel;
 
         }
+
+        public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
+        {
+            return "";
+        }
     }
 }

@@ -6,8 +6,6 @@ using NPOI.HPSF;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
-using ValsaZa.Codec;
-using ValsaZa.Config;
 using ValsaZa.Model;
 using MileVan;
 using System;

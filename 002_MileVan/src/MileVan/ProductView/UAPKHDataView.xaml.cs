@@ -1,13 +1,10 @@
 using log4net;
 using MahApps.Metro;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
-using MahApps.Metro.Native;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
-using System.IO.Ports;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
@@ -19,11 +16,8 @@ using ValsaZa;
 using Newtonsoft.Json;
 using System.Data.SQLite;
 using MileVan.Model;
-using System.Diagnostics.Eventing.Reader;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
-using Org.BouncyCastle.Crypto.Engines;
-using ValsaZa.ProductModel;
 namespace MileVan.ProductView
 {
     /// <summary>

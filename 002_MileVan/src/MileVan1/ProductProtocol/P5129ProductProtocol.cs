@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using ValsaZa;
 using MileVan.Model;
-using MileVan.DAO;
 
 namespace MileVan.ProductProtocol
 {
@@ -224,7 +223,7 @@ namespace MileVan.ProductProtocol
 
         public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
         {
-            throw new NotImplementedException();
+            return "";
         }
 
     }

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using ValsaZa;
 using MileVan.Model;
-using MileVan.DAO;
 
 namespace MileVan.ProductProtocol
 {

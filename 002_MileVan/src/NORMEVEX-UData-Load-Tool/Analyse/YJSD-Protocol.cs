@@ -220,5 +220,10 @@ namespace MileVan.ProductProtocol
             return -1;
         }
         #endregion
+
+        public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
+        {
+            return "";
+        }
     }
 }

@@ -426,5 +426,10 @@ namespace ValsaZa.ProductProtocol
         {
             return value == null ? "" : value.Replace("'", "''");
         }
+
+        public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
+        {
+            return "";
+        }
     }
 }

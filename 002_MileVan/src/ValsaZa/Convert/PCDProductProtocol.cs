@@ -440,7 +440,7 @@ namespace ValsaZa
 
         public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
         {
-            throw new NotSupportedException();
+            return "";
         }
 
     }

@@ -9,7 +9,7 @@ namespace ValsaZa
         private int initFlag = 0;
         private Boolean IsWriteConfigFinished = false;
         private string UpdateTime = "";
-        private Model.SHHDataModel mDataModel = new Model.SHHDataModel();
+        private Model.SHRHDataModel mDataModel = new Model.SHRHDataModel();
         private byte mStationID = 0;
 
         private short iTempUnit = 0;
@@ -458,7 +458,7 @@ namespace ValsaZa
 
         public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
         {
-            throw new NotSupportedException();
+            return "";
         }
   
     }

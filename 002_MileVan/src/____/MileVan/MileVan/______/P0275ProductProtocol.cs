@@ -195,7 +195,7 @@ namespace MileVan.ProductProtocol
 
         public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
         {
-            return null;
+            return "";
         }
     }
 }

@@ -216,7 +216,7 @@ namespace MileVan.ProductProtocol
 
         public object GetLogDataFromFile(byte[] data, int iLen, string ProductID)
         {
-            return null;
+            return "";
         }
     }
 }

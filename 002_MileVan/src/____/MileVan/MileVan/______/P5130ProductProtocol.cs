@@ -2,7 +2,6 @@ using ValsaZa;
 using System;
 using MileVan.Model;
 using System.Windows;
-using MahApps.Metro.Controls.Dialogs;
 namespace MileVan.ProductProtocol
 {
     public class P5130DataModel

@@ -1,0 +1,6 @@
+namespace ValsaZa.Model
+{
+    public class DeviceStatusDataModel
+    {
+    }
+}

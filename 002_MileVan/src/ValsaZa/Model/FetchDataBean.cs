@@ -1,0 +1,9 @@
+namespace ValsaZa.Model
+{
+    public class FetchDataBean
+    {
+        public string devid { get; set; }
+        public string msgtype { get; set; }
+        public string usrid { get; set; }
+    }
+}
