@@ -274,15 +274,15 @@ namespace MileVan
             si.Subject = "logfiles";
             workbook.SummaryInformation = si;
 
-            NPOI.SS.UserModel.CellStyle styleh = workbook.CreateCellStyle();
-            styleh.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;   //设定字体对其方式 
+            NPOI.SS.UserModel.ICellStyle styleh = workbook.CreateCellStyle();
+            styleh.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;   //设定字体对其方式 
 
             for (int page = 0; page < (recordCount / 60000 + 1); page++)
             {
-                NPOI.SS.UserModel.Sheet sheet = workbook.CreateSheet(string.Format("第{0}页", page + 1));
+                NPOI.SS.UserModel.ISheet sheet = workbook.CreateSheet(string.Format("第{0}页", page + 1));
                 int rowIndex = 0; //表示行号，相同的行号只能有一个，多次覆盖之前的
 
-                NPOI.SS.UserModel.Row row = sheet.CreateRow(rowIndex);   //创建行对象
+                NPOI.SS.UserModel.IRow row = sheet.CreateRow(rowIndex);   //创建行对象
                 row.CreateCell(0).SetCellValue("编号");
                 // 取得格子的Style并且設定其value
                 row.GetCell(0).CellStyle = styleh;
@@ -298,7 +298,7 @@ namespace MileVan
                     count = 60000;
                 for (int i = 0; i < count; i++)
                 {
-                    NPOI.SS.UserModel.Row row1 = sheet.CreateRow(rowIndex);
+                    NPOI.SS.UserModel.IRow row1 = sheet.CreateRow(rowIndex);
                     row1.CreateCell(0).SetCellValue((i + 1).ToString());
                     row1.GetCell(0).CellStyle = styleh;
                     row1.CreateCell(1).SetCellValue(logDataView[i + page * 60000].recordTime);

@@ -75,15 +75,15 @@ namespace MileVan.ProductView
             si.Subject = devName + "历史数据";
             book.SummaryInformation = si;
 
-            CellStyle style = book.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle style = book.CreateCellStyle();
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             for (int n = 0; n < len / (60000) + 1; n++)
             {
-                Sheet sheet = book.CreateSheet(devName + string.Format("第{0}页", n + 1));
+                ISheet sheet = book.CreateSheet(devName + string.Format("第{0}页", n + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 int _height = 0;
-                Row row1 = sheet.CreateRow(_height);
+                IRow row1 = sheet.CreateRow(_height);
                 row1.CreateCell(0).SetCellValue(devName);
                 row1.GetCell(0).CellStyle = style;
                 _height++;
@@ -125,7 +125,7 @@ namespace MileVan.ProductView
                 _height++;
                 for (int i = 0; i < lens; i++)
                 {
-                    Row row = sheet.CreateRow(_height);
+                    IRow row = sheet.CreateRow(_height);
                     row.CreateCell(0).SetCellValue((i + 1).ToString());
                     row.GetCell(0).CellStyle = style;
                     row.CreateCell(1).SetCellValue(lstDataModel[i + n * 60000].UpdateTime);

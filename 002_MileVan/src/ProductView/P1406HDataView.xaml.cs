@@ -91,18 +91,18 @@ namespace MileVan.ProductView
             si.Subject = devName + "历史数据";
             workbook.SummaryInformation = si;
 
-            CellStyle style = workbook.CreateCellStyle();
+            ICellStyle style = workbook.CreateCellStyle();
             //水平居中对齐
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             for (int num = 0; num < iCount / 60000 + 1; num++)
             {
-                Sheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", num + 1));
+                ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", num + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
  
                 int offset = 0;
 
-                Row rowDevName = sheet.CreateRow(offset);
+                IRow rowDevName = sheet.CreateRow(offset);
                 rowDevName.CreateCell(0).SetCellValue(devName);
                 rowDevName.GetCell(0).CellStyle = style;
                 offset++;
@@ -128,7 +128,7 @@ namespace MileVan.ProductView
                 rowDevName.CreateCell(5).SetCellValue(lstDataModel[iCount - 1].UpdateTime);
                 rowDevName.GetCell(5).CellStyle = style;
                 offset += 2;
-                Row headerRow = sheet.CreateRow(offset);
+                IRow headerRow = sheet.CreateRow(offset);
                 headerRow.CreateCell(0).SetCellValue(rowID);
                 headerRow.GetCell(0).CellStyle = style;
                 for (int num2 = 0; num2 < mColumnHeaderText.Count; num2++)
@@ -142,7 +142,7 @@ namespace MileVan.ProductView
                 offset++;
                 for (int i = 0; i < curCSV; i++)
                 {
-                    Row dataRow = sheet.CreateRow(offset);
+                    IRow dataRow = sheet.CreateRow(offset);
 
                     dataRow.CreateCell(0).SetCellValue((i + 1).ToString());
                     dataRow.GetCell(0).CellStyle = style;

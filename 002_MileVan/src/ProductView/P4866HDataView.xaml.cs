@@ -94,17 +94,17 @@ namespace MileVan.ProductView
             workBook.SummaryInformation = infos;
 
             //创建带格式的段落样式
-            CellStyle leftstyle = workBook.CreateCellStyle();
+            ICellStyle leftstyle = workBook.CreateCellStyle();
             //左对齐、居中等的设置跟ＷＯＲＤ表格一致
-            leftstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            leftstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             int pageCount = dCount / 60000 + 1;
             for (int pointPage = 0; pointPage < pageCount; pointPage++)
             {
-                Sheet sheet = workBook.CreateSheet(devName + string.Format("第{0}页", pointPage + 1));
+                ISheet sheet = workBook.CreateSheet(devName + string.Format("第{0}页", pointPage + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 int pointLine = 0;
                 //设置标题
-                NPOI.SS.UserModel.Row row = sheet.CreateRow(pointLine);
+                NPOI.SS.UserModel.IRow row = sheet.CreateRow(pointLine);
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = leftstyle;
                 pointLine++;

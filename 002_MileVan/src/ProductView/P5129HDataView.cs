@@ -66,15 +66,15 @@ namespace MileVan.ProductView
             SummaryInformation sumInfo = PropertySetFactory.CreateSummaryInformation();
             sumInfo.Subject = devName+"历史数据";
             workbook.SummaryInformation = sumInfo;
-            CellStyle cellStyle = workbook.CreateCellStyle();
-            cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle cellStyle = workbook.CreateCellStyle();
+            cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             for (int k = 0; k < (iTotalCount / 60000 + 1); k++)
             {
-                Sheet sheet1 = workbook.CreateSheet(devName + string.Format("第{0}页", k + 1));
+                ISheet sheet1 = workbook.CreateSheet(devName + string.Format("第{0}页", k + 1));
                 sheet1.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 int rowIdx = 0;
                 //标题
-                NPOI.SS.UserModel.Row row = sheet1.CreateRow(rowIdx);
+                NPOI.SS.UserModel.IRow row = sheet1.CreateRow(rowIdx);
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = cellStyle;
 

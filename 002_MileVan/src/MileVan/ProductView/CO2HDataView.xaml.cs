@@ -122,14 +122,14 @@ namespace ValsaZa.ProductView
             SummaryInformation summaryInformation = PropertySetFactory.CreateSummaryInformation();
             summaryInformation.Subject = devName + "历史数据";
             workbook.SummaryInformation = summaryInformation;
-            CellStyle cellStyle = workbook.CreateCellStyle();
-            cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle cellStyle = workbook.CreateCellStyle();
+            cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             for (int i = 0; i < ((count / 0xea60) + 1); i++)
             {
-                Sheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", i + 1));
+                ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", i + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 int index = 0;
-                NPOI.SS.UserModel.Row row = sheet.CreateRow(index);
+                NPOI.SS.UserModel.IRow row = sheet.CreateRow(index);
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = cellStyle;
                 index++;
@@ -172,7 +172,7 @@ namespace ValsaZa.ProductView
                 int k = 0;
                 while (k < rowCount)
                 {
-                    NPOI.SS.UserModel.Row dataRow = sheet.CreateRow(index);
+                    NPOI.SS.UserModel.IRow dataRow = sheet.CreateRow(index);
                     dataRow.CreateCell(0).SetCellValue((k + 1 + (i * 0xea60)).ToString());
                     dataRow.GetCell(0).CellStyle = cellStyle;
                     dataRow.CreateCell(1).SetCellValue(lstModelData[k + (i * 0xea60)].UpdateTime);

@@ -91,18 +91,18 @@ namespace ValsaZa.ProductView
             if (count > 0)
             {
                 HSSFWorkbook workbook = new HSSFWorkbook();
-                Sheet sheet = workbook.CreateSheet(devName);
+                ISheet sheet = workbook.CreateSheet(devName);
                 DocumentSummaryInformation documentSummaryInformation = PropertySetFactory.CreateDocumentSummaryInformation();
                 documentSummaryInformation.Company = "示例仪器厂";
                 workbook.DocumentSummaryInformation = documentSummaryInformation;
                 SummaryInformation summaryInformation = PropertySetFactory.CreateSummaryInformation();
                 summaryInformation.Subject = devName + "历史数据";
                 workbook.SummaryInformation = summaryInformation;
-                CellStyle cellStyle = workbook.CreateCellStyle();
-                cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+                ICellStyle cellStyle = workbook.CreateCellStyle();
+                cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 int rowIndex = 0;
-                NPOI.SS.UserModel.Row row = sheet.CreateRow(rowIndex);
+                NPOI.SS.UserModel.IRow row = sheet.CreateRow(rowIndex);
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = cellStyle;
                 rowIndex++;
@@ -166,7 +166,7 @@ namespace ValsaZa.ProductView
                 rowIndex++;
                 for (int i = 0; i < this.lstFYFData.Count; i++)
                 {
-                    NPOI.SS.UserModel.Row dataRow = sheet.CreateRow(rowIndex);
+                    NPOI.SS.UserModel.IRow dataRow = sheet.CreateRow(rowIndex);
                     index = 0;
                     dataRow.CreateCell(index).SetCellValue((i + 1).ToString());
                     dataRow.GetCell(index).CellStyle = cellStyle;
@@ -209,6 +209,26 @@ namespace ValsaZa.ProductView
                 }
                 workbook = null;
             }
+        }
+
+        public void AddData(object _objectData)
+        {
+            FYFDataModel item = new FYFDataModel();
+            FYFDataModel _mFYFDataModel = (FYFDataModel)_objectData;
+            item.UpdateTime = _mFYFDataModel.UpdateTime;
+            item.PressVal = _mFYFDataModel.PressVal;
+            item.TempVal = _mFYFDataModel.TempVal;
+            item.SpeedVal = _mFYFDataModel.SpeedVal;
+            item.TempVal2 = _mFYFDataModel.TempVal2;
+            item.TempSettingVal = _mFYFDataModel.TempSettingVal;
+            item.SpeedSettingVal = _mFYFDataModel.SpeedSettingVal;
+            item.TimerVal = _mFYFDataModel.TimerVal;
+            item.TimerSettingVal = _mFYFDataModel.TimerSettingVal;
+
+            this.dataGrid.Dispatcher.Invoke(new Action(delegate
+            {
+                this.lstFYFData.Add(item);
+            }));
         }
     }
 }

@@ -208,12 +208,12 @@ namespace ValsaZa.ProductView
             si.Subject = devName +"历史数据";
             hssfworkbook.SummaryInformation = si;
 
-            CellStyle style = hssfworkbook.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle style = hssfworkbook.CreateCellStyle();
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             if (iRows / 60000 < 1)
             {
-                Sheet sheet0 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", 1));
+                ISheet sheet0 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", 1));
 				sheet0.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 int row1= 0;
                 var rowa1 = sheet0.CreateRow(row1);
@@ -299,7 +299,7 @@ namespace ValsaZa.ProductView
                 int iSheets = iRows / 60000+1;
                 for (int i = 0; i < iSheets; i++)
                 {
-                    Sheet sheet1 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页",i+1));
+                    ISheet sheet1 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页",i+1));
                     sheet1.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                     int row = 0;
                     var rowa = sheet1.CreateRow(row);

@@ -116,12 +116,12 @@ namespace ValsaZa.ProductView
             si.Subject = devName + "历史数据";
             hssfworkbook.SummaryInformation = si;
 
-            CellStyle style = hssfworkbook.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle style = hssfworkbook.CreateCellStyle();
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             if (iRows / 60000 < 1)
             {
-                Sheet sheet0 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", 1));
+                ISheet sheet0 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", 1));
                 sheet0.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 int row1= 0;
                 var rowa1 = sheet0.CreateRow(row1);
@@ -250,7 +250,7 @@ namespace ValsaZa.ProductView
                 int iSheets = iRows / 60000+1;
                 for (int i = 0; i < iSheets; i++)
                 {
-                    Sheet sheet1 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", i + 1));
+                    ISheet sheet1 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", i + 1));
                     sheet1.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                     int row = 0;
                     var rowa = sheet1.CreateRow(row);
@@ -384,6 +384,30 @@ namespace ValsaZa.ProductView
 
         internal void AddData(object _objectData)
         {
+            LHRHDataModel lHRHDataModel = new LHRHDataModel();
+            LHRHDataModel _mLHRHDataModel = (LHRHDataModel)_objectData;
+            lHRHDataModel.UpdateTime = _mLHRHDataModel.UpdateTime;
+            lHRHDataModel.TempVal = _mLHRHDataModel.TempVal;
+            lHRHDataModel.TimerVal = _mLHRHDataModel.TimerVal;
+            lHRHDataModel.AidTemp = _mLHRHDataModel.AidTemp;
+            lHRHDataModel.TempSettingVal = _mLHRHDataModel.TempSettingVal;
+            lHRHDataModel.TimerSettingVal = _mLHRHDataModel.TimerSettingVal;
+            lHRHDataModel.currentSectionNum = _mLHRHDataModel.CurrentSectionNum.ToString();
+            lHRHDataModel.currentCircleNum = _mLHRHDataModel.CurrentCicleNum.ToString();
+            lHRHDataModel.totalSectionNum = _mLHRHDataModel.TotalSectionNum.ToString();
+            lHRHDataModel.totalCircleNum = _mLHRHDataModel.TotalCicleNum.ToString();
+            lHRHDataModel.RunMode = _mLHRHDataModel.iRunMode.ToString();
+
+            DataModel mData = new DataModel();
+            mData.Date = DateTime.Parse(lHRHDataModel.UpdateTime);
+            mData.Value1 = Convert.ToDouble(lHRHDataModel.TempVal);
+            if (dgtDataSource != null)
+                dgtDataSource(mData, 0);
+
+            this.dataGrid.Dispatcher.Invoke(new Action(delegate
+            {
+                lstLHRHData.Add(lHRHDataModel);
+            }));
         }
     }
 }

@@ -233,14 +233,14 @@ namespace ValsaZa.ProductView
 
             #endregion
 
-            NPOI.SS.UserModel.CellStyle style = hssfworkbook.CreateCellStyle();
+            NPOI.SS.UserModel.ICellStyle style = hssfworkbook.CreateCellStyle();
 
             style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;//水平位置
 
             for (int k = 0; k < iModelCount / 60000 + 1; k++)
             {
 
-                NPOI.SS.UserModel.Sheet sheet = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", k + 1));
+                NPOI.SS.UserModel.ISheet sheet = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", k + 1));
 
                 //合并单元格
                 sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 7));
@@ -249,7 +249,7 @@ namespace ValsaZa.ProductView
                 int rownum = 0;
 
                 #region//标题
-                NPOI.SS.UserModel.Row row0 = sheet.CreateRow(rownum);
+                NPOI.SS.UserModel.IRow row0 = sheet.CreateRow(rownum);
                 row0.CreateCell(0).SetCellValue(devName);
                 row0.GetCell(0).CellStyle = style;
 
@@ -257,7 +257,7 @@ namespace ValsaZa.ProductView
                 #endregion
 
                 #region//基本信息
-                NPOI.SS.UserModel.Row row1 = sheet.CreateRow(rownum);
+                NPOI.SS.UserModel.IRow row1 = sheet.CreateRow(rownum);
                 row1.CreateCell(0).SetCellValue(sthDevName);
                 row1.GetCell(0).CellStyle = style;
                 row1.CreateCell(1).SetCellValue(devName);
@@ -269,7 +269,7 @@ namespace ValsaZa.ProductView
                 row1.GetCell(5).CellStyle = style;
                 rownum++;
 
-                NPOI.SS.UserModel.Row row2 = sheet.CreateRow(rownum);
+                NPOI.SS.UserModel.IRow row2 = sheet.CreateRow(rownum);
                 row2.CreateCell(0).SetCellValue(startTime);
                 row2.GetCell(0).CellStyle = style;
                 sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(rownum, rownum, 1, 2));
@@ -285,7 +285,7 @@ namespace ValsaZa.ProductView
                 #endregion
 
                 #region//表头
-                NPOI.SS.UserModel.Row row_h = sheet.CreateRow(rownum);
+                NPOI.SS.UserModel.IRow row_h = sheet.CreateRow(rownum);
                 row_h.CreateCell(0).SetCellValue(rowID);
                 row_h.GetCell(0).CellStyle = style;
 
@@ -302,7 +302,7 @@ namespace ValsaZa.ProductView
 
                 for (int i = 0; i < iLine; i++)
                 {
-                    NPOI.SS.UserModel.Row row3 = sheet.CreateRow(rownum);
+                    NPOI.SS.UserModel.IRow row3 = sheet.CreateRow(rownum);
                     row3.CreateCell(0).SetCellValue((i + 1 + k * 60000).ToString());
                     row3.GetCell(0).CellStyle = style;
                     row3.CreateCell(1).SetCellValue(lstModelData[i + k * 60000].UpdateTime);

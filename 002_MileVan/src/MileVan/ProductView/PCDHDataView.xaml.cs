@@ -243,16 +243,16 @@ namespace ValsaZa.ProductView
             workbook.SummaryInformation = si;
 
             //配置Excel的单元格样式;
-            NPOI.SS.UserModel.CellStyle contentStyle = workbook.CreateCellStyle();
+            NPOI.SS.UserModel.ICellStyle contentStyle = workbook.CreateCellStyle();
             contentStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             for (int page = 0; page < iLen / 60000 + 1; page++)
             {
-                NPOI.SS.UserModel.Sheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
+                NPOI.SS.UserModel.ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 //添加头信息
                 int iRow = 0;
-                NPOI.SS.UserModel.Row row = sheet.CreateRow(iRow);
+                NPOI.SS.UserModel.IRow row = sheet.CreateRow(iRow);
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = contentStyle;
                 iRow++;

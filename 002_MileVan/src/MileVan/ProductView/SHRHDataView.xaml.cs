@@ -496,14 +496,14 @@ namespace ElsaRa.ProductView
             workbook.SummaryInformation = si;
 
 
-            CellStyle cellStyle = workbook.CreateCellStyle();
-            cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle cellStyle = workbook.CreateCellStyle();
+            cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
 
             int k = iCount / 60000 + 1;
             for (int index = 0; index < k; index++)
             {
-                Sheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", index + 1));
+                ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", index + 1));
 
 
                 //合并单元格
@@ -512,7 +512,7 @@ namespace ElsaRa.ProductView
                 sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 7));
 
                 int iRowIndex = 0;
-                Row row = sheet.CreateRow(iRowIndex);
+                IRow row = sheet.CreateRow(iRowIndex);
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = cellStyle;
 

@@ -93,8 +93,8 @@ namespace MileVan.ProductView
             si.Subject = devName + "历史数据";
             workbook.SummaryInformation = si;
             //列标题样式
-            CellStyle cs = workbook.CreateCellStyle();
-            cs.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle cs = workbook.CreateCellStyle();
+            cs.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             for (int i = 0; i < (count / 60000) + 1; i++)
             {
                 var sheet = workbook.CreateSheet(devName + string.Format("第{0}页", i + 1));//创建一个Sheet

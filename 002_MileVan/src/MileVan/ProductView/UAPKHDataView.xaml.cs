@@ -198,15 +198,15 @@ namespace MileVan.ProductView
             summary.Subject = devName+"历史数据";
             file.SummaryInformation = summary;
 
-            NPOI.SS.UserModel.CellStyle style = file.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            NPOI.SS.UserModel.ICellStyle style = file.CreateCellStyle();
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             for (int j = 0; j < iCount / 60000 + 1; j++)
             {
-                NPOI.SS.UserModel.Sheet sheet1 = file.CreateSheet(devName+string.Format("第{0}页", j + 1));
+                NPOI.SS.UserModel.ISheet sheet1 = file.CreateSheet(devName+string.Format("第{0}页", j + 1));
                 sheet1.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 7));
                 int k = 0;
-                NPOI.SS.UserModel.Row row = sheet1.CreateRow(k);
+                NPOI.SS.UserModel.IRow row = sheet1.CreateRow(k);
 
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = style;

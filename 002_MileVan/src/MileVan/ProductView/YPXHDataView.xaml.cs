@@ -125,16 +125,16 @@ namespace ValsaZa.ProductView
             workbook.SummaryInformation = si;
 
             //配置Excel的单元格样式;
-            NPOI.SS.UserModel.CellStyle contentStyle = workbook.CreateCellStyle();
+            NPOI.SS.UserModel.ICellStyle contentStyle = workbook.CreateCellStyle();
             contentStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             for (int page = 0; page < iLen / 60000 + 1; page++)
             {
-                Sheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
+                ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 //添加头信息
                 int iRow = 0;
-                Row row = sheet.CreateRow(iRow);
+                IRow row = sheet.CreateRow(iRow);
                 row.CreateCell(0).SetCellValue(devName);
                 row.GetCell(0).CellStyle = contentStyle;
                 iRow++;
@@ -241,6 +241,37 @@ namespace ValsaZa.ProductView
                 workbook.Write(stream);
             }
             workbook = null;
+        }
+
+        public void AddData(object _objectData)
+        {
+            YPXDataModel mDataModel = new YPXDataModel();
+            YPXDataModel _mYPXDataModel = (YPXDataModel)_objectData;
+            mDataModel.UpdateTime = _mYPXDataModel.UpdateTime;
+            mDataModel.TempVal = _mYPXDataModel.TempVal;
+            mDataModel.TempSettingVal = _mYPXDataModel.TempSettingVal;
+            mDataModel.HumidityVal = _mYPXDataModel.HumidityVal;
+            mDataModel.HumiditySettingVal = _mYPXDataModel.HumiditySettingVal;
+            mDataModel.LightVal = _mYPXDataModel.LightVal;
+            mDataModel.LightSettingVal = _mYPXDataModel.LightSettingVal;
+            mDataModel.UVVal = _mYPXDataModel.UVVal;
+            mDataModel.UVSettingVal = _mYPXDataModel.UVSettingVal;
+            mDataModel.TimeVal = _mYPXDataModel.TimeVal;
+            mDataModel.TimeSettingVal = _mYPXDataModel.TimeSettingVal;
+            mDataModel.RunMode = _mYPXDataModel.RunMode;
+            mDataModel.CurrentSection = _mYPXDataModel.CurrentSection;
+            mDataModel.CurrentCircle = _mYPXDataModel.CurrentCircle;
+
+            DataModel dataModel = new DataModel();
+            dataModel.Date = DateTime.Parse(mDataModel.UpdateTime);
+            dataModel.Value1 = Convert.ToDouble(mDataModel.TempVal);
+            if (dgtDataSource != null)
+                dgtDataSource(dataModel, 0);
+
+            dataGrid.Dispatcher.Invoke(new Action(delegate
+            {
+                lstYPXData.Add(mDataModel);
+            }));
         }
     }
 }

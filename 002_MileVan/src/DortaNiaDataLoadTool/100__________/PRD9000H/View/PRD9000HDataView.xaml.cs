@@ -84,15 +84,15 @@ namespace MileVan.ProductView
             si.Subject = devName + "历史数据";
             workbook.SummaryInformation = si;
             // 创建单元格样式  
-            CellStyle cstyle = workbook.CreateCellStyle();
-            cstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER; // 居中 
+            ICellStyle cstyle = workbook.CreateCellStyle();
+            cstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center; // 居中 
 
             int sheetsize = maxrow / 60000 + 1;
 
             int i, j;
             int irow;
             int startrow;
-            Sheet sheet;
+            ISheet sheet;
 
             for (i = 0; i < sheetsize; i++)
             {
@@ -103,7 +103,7 @@ namespace MileVan.ProductView
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
                 #region 创建标题栏
                 irow = 0;
-                Row headerRow = sheet.CreateRow(irow);
+                IRow headerRow = sheet.CreateRow(irow);
                 //设备名称：
                 headerRow.CreateCell(0).SetCellValue(devName);
                 headerRow.GetCell(0).CellStyle = cstyle;

@@ -199,20 +199,20 @@ namespace MileVan.ProductView
             si.Subject = devName + "历史数据";
             wk.SummaryInformation = si;
 
-            CellStyle csHeader = wk.CreateCellStyle();
-            csHeader.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+            ICellStyle csHeader = wk.CreateCellStyle();
+            csHeader.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             for (int iPart = 0; iPart < iTatal / 60000 + 1; iPart++)
             {
                 string strSheetName = devName + string.Format("第{0}页", iPart + 1);
-                Sheet sheet = wk.CreateSheet(strSheetName);
+                ISheet sheet = wk.CreateSheet(strSheetName);
 
                 //  设备名称信息行     //
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
 
                 int rowIndex = 0;
 
-                Row rowDevName = sheet.CreateRow(rowIndex);
+                IRow rowDevName = sheet.CreateRow(rowIndex);
                 rowDevName.CreateCell(0).SetCellValue(devName);
                 rowDevName.GetCell(0).CellStyle = csHeader;
 
@@ -261,7 +261,7 @@ namespace MileVan.ProductView
                 rowIndex++;
                 for (int i = 0; i < iTatalItem; i++)
                 {
-                    Row rowData = sheet.CreateRow(rowIndex);
+                    IRow rowData = sheet.CreateRow(rowIndex);
 
                     rowData.CreateCell(0).SetCellValue((i + 1 + iPart * 60000).ToString());
                     rowData.GetCell(0).CellStyle = csHeader;
