@@ -7,7 +7,7 @@ namespace ValsaZa
 {
     public class CGlobalVar
     {
-        public static readonly ILog log = LogManager.GetLogger("logerror");
+        public static readonly ILog log = MileVan.CommonUtils.log;
 
         /// <summary>
         /// 根据产品类型码获取产品协议
