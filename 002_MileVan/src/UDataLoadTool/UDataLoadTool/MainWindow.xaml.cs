@@ -1237,6 +1237,7 @@ namespace MileVan
                     mPACHBHDataView.ExportData(path, tbDevName.Text);
                     break;
                 case "4352":
+                case "4355":
                     mHWHSHDataView.ExportData(path, tbDevName.Text);
                     break;
                 case "5122":
@@ -1323,6 +1324,7 @@ namespace MileVan
                     mPACHBHDataView.SwitchDataDisplay(dataName);
                     break;
                 case "4352":
+                case "4355":
                     mHWHSHDataView.SwitchDataDisplay(dataName);
                     break;
                 case "5122":
