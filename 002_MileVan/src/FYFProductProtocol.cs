@@ -256,7 +256,7 @@ namespace ValsaZa
                  tag0string[10],
                  tag0string[9],
                  tag0string[8],
-                 tag0string[15],
+                 tag1string[15],
                  tag1string[14],
                  tag1string[13],
                  tag1string[12],
@@ -507,8 +507,8 @@ namespace ValsaZa
                                 SqlText(o["data"][0]["TMO"].ToString()),
                                 SqlText(o["data"][0]["SDO"].ToString()),
                                 SqlText(o["data"][0]["TEO"].ToString()),
-                                SqlText(o["data"][0]["PSO"].ToString()),
                                 SqlText(o["data"][0]["RS"].ToString()),
+                                SqlText(o["data"][0]["PSO"].ToString()),
                                 SqlText(o["data"][0]["NCS"].ToString()),
                                 SqlText(o["data"][0]["UT"].ToString()),
                                 SqlText(productID));

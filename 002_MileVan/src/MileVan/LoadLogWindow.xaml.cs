@@ -195,8 +195,12 @@ namespace MileVan
                 }
                 // end while (true);
             }
-            catch
+            catch (Exception ex)
             {
+                this.Dispatcher.Invoke(new Action(() =>
+                {
+                    System.Windows.MessageBox.Show("日志加载失败: " + ex.Message, "提示");
+                }));
             }
         }
 
@@ -255,7 +259,7 @@ namespace MileVan
             }
             catch
             {
-
+                throw;
             }
         }
 
@@ -335,13 +339,20 @@ namespace MileVan
 
                 fileName = fileName.TrimEnd(" ".ToCharArray());
 
-                if (fileName.EndsWith("xls") || fileName.EndsWith("XLS"))
-                    SafeDataToExcel(fileName);
+                try
+                {
+                    if (fileName.EndsWith("xls") || fileName.EndsWith("XLS"))
+                        SafeDataToExcel(fileName);
 
-                if (fileName.EndsWith("pdf") || fileName.EndsWith("PDF"))
-                    SafeDataToPdf(fileName);
+                    if (fileName.EndsWith("pdf") || fileName.EndsWith("PDF"))
+                        SafeDataToPdf(fileName);
 
-                HandyControl.Controls.MessageBox.Success("数据导出成功", "提示");
+                    HandyControl.Controls.MessageBox.Success("数据导出成功", "提示");
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.MessageBox.Show("数据导出失败: " + ex.Message, "提示");
+                }
 
             }
         }

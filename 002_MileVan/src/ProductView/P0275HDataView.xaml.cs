@@ -208,6 +208,7 @@ namespace MileVan.ProductView
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         public void ExportData(string filepath, string devName)

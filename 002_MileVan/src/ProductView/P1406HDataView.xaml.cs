@@ -244,7 +244,7 @@ namespace MileVan.ProductView
 
                 doc.Close();
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { throw; }
         }
         #endregion
         #region 导出数据

@@ -212,9 +212,9 @@ namespace MileVan.ProductView
                 doc.Add(table1);
                 
                 //设置表格为10列
-                PdfPTable table2 = new PdfPTable(10);
+                PdfPTable table2 = new PdfPTable(11);
                 //设置各列单元格宽度
-                float[] widths1 = { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
+                float[] widths1 = { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
                 table2.SetWidths(widths1);
                 table2.AddCell(GetCell(rowID, true));
                 for (int i = 0; i < mColumnHeaderText.Count; i++)
@@ -222,8 +222,8 @@ namespace MileVan.ProductView
                 doc.Add(table2);
                 for (int i = 0; i < lstDataModel.Count; i++)
                 {
-                    PdfPTable table4 = new PdfPTable(10);
-                    float[] widths2 = { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
+                    PdfPTable table4 = new PdfPTable(11);
+                    float[] widths2 = { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
                     table4.SetWidths(widths2);
                     table4.AddCell(GetCell((i + 1).ToString(), true));
                     table4.AddCell(GetCell(lstDataModel[i].UpdateTime, true));
@@ -241,7 +241,7 @@ namespace MileVan.ProductView
 
                 doc.Close();
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { throw; }
         }
         #endregion
         #region 导出数据

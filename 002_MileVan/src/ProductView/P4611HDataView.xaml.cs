@@ -178,7 +178,7 @@ namespace MileVan.ProductView
                     pointLine++;
                 }
             }
-            using (FileStream stream = File.OpenWrite(filepath))
+            using (FileStream stream = File.Create(filepath))
             {
                 workBook.Write(stream);
             }
@@ -259,6 +259,7 @@ namespace MileVan.ProductView
             }
             catch
             {
+                throw;
             }
 
         }
@@ -336,7 +337,7 @@ namespace MileVan.ProductView
             var result = MessageBox.Show("Do You Delete Data Items?", "Warning", MessageBoxButton.OKCancel);
             if (MessageBoxResult.OK == result)
             {
-                int index = dataGrid.SelectedIndex;
+                int index = lstDataModel.IndexOf(dataGrid.SelectedItem as P4611DataModel);
                 if (index < 0)
                     return;
                 this.dataGrid.Dispatcher.Invoke(new Action(() =>

@@ -173,7 +173,7 @@ namespace MileVan.ProductView
                     pointLine++;
                 }
             }
-            using (FileStream stream = File.OpenWrite(filepath))
+            using (FileStream stream = File.Create(filepath))
             {
                 workBook.Write(stream);
             }
@@ -222,8 +222,8 @@ namespace MileVan.ProductView
                 tableTime.AddCell(GetCell(lstDataModel[lstDataModel.Count - 1].UpdateTime, true));
                 doc.Add(tableTime);
 
-                PdfPTable tableData = new PdfPTable(10);
-                float[] widths2 = new float[] { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
+                PdfPTable tableData = new PdfPTable(11);
+                float[] widths2 = new float[] { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
                 tableData.SetWidths(widths2);
                 tableData.AddCell(GetCell(rowID, true));
                 for (int i = 0; i < mColumnHeaderText.Count; i++)
@@ -233,8 +233,8 @@ namespace MileVan.ProductView
 
                 for (int i = 0; i < lstDataModel.Count; i++)
                 {
-                    PdfPTable tableContent = new PdfPTable(10);
-                    float[] widths3 = new float[] { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
+                    PdfPTable tableContent = new PdfPTable(11);
+                    float[] widths3 = new float[] { 10f, 40f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f, 20f };
                     tableContent.SetWidths(widths3);
                     tableContent.AddCell(GetCell((i + 1).ToString(), true));
                     tableContent.AddCell(GetCell(lstDataModel[i].UpdateTime, true));
@@ -255,6 +255,7 @@ namespace MileVan.ProductView
             }
             catch
             {
+                throw;
             }
 
         }

@@ -142,7 +142,7 @@ namespace MileVan.ProductView
                     rowIdx++;
                 }
             }
-            using (FileStream stream = File.OpenWrite(filepath))
+            using (FileStream stream = File.Create(filepath))
             {
                 workbook.Write(stream);
             }
@@ -224,6 +224,7 @@ namespace MileVan.ProductView
             }
             catch
             {
+                throw;
             }
         }
         public void ExportData(string filepath, string devName)
@@ -285,7 +286,7 @@ namespace MileVan.ProductView
             MessageBoxResult result = System.Windows.MessageBox.Show("Do You Delete Data Items?", "Warning", MessageBoxButton.OKCancel);
             if (result == MessageBoxResult.OK)
             {
-                int index = dataGrid.SelectedIndex;
+                int index = lstDataModel.IndexOf(dataGrid.SelectedItem as P5130DataModel);
                 if (index < 0)
                     return;
                 dataGrid.Dispatcher.Invoke(new System.Action(delegate

@@ -17,6 +17,13 @@ namespace ValsaZa
         {
             if (obj == null || obj is string || obj.GetType().IsValueType)
                 return obj;
+            if (obj is Array array)
+            {
+                Array arrayCopy = (Array)array.Clone();
+                for (int i = 0; i < array.Length; i++)
+                    arrayCopy.SetValue(Copy(array.GetValue(i)), i);
+                return arrayCopy;
+            }
             object copy = Activator.CreateInstance(obj.GetType());
             foreach (FieldInfo field in obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
                 field.SetValue(copy, Copy(field.GetValue(obj)));

@@ -62,9 +62,9 @@ namespace MileVan.ProductProtocol
             sv = data[index];
             index++;
             if (sv == 0)
-                mDataModel.co2Unit = "%";
+                mDataModel.o2Unit = "%";
             else
-                mDataModel.co2Unit = "ppm";
+                mDataModel.o2Unit = "ppm";
             sv = data[index];
             index++;
             if (sv == 0)

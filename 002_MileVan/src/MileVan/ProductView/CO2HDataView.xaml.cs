@@ -193,7 +193,7 @@ namespace ValsaZa.ProductView
                     k++;
                 }
             }
-            using (FileStream stream = File.OpenWrite(filepath))
+            using (FileStream stream = File.Create(filepath))
             {
                 workbook.Write(stream);
             }
@@ -202,6 +202,7 @@ namespace ValsaZa.ProductView
 
         public void SwitchDataDisplay(string dataName)
         {
+            strDataDispType = dataName;
             for (int i = 0; i < lstModelData.Count; i++)
             {
                 DataModel model = new DataModel();
@@ -279,6 +280,7 @@ namespace ValsaZa.ProductView
             }
             catch
             {
+                throw;
             }
         }
 
@@ -335,7 +337,10 @@ namespace ValsaZa.ProductView
             mDataModel.UpdateTime = source.UpdateTime;
             DataModel point = new DataModel();
             point.Date = DateTime.Parse(mDataModel.UpdateTime);
-            point.Value1 = Convert.ToDouble(mDataModel.TempVal);
+            if (strDataDispType.Equals("温度") || strDataDispType.Equals("Temperature"))
+                point.Value1 = Convert.ToDouble(mDataModel.TempVal);
+            else
+                point.Value1 = Convert.ToDouble(mDataModel.CO2Val);
             if (this.dgtDataSource != null)
             {
                 this.dgtDataSource(point, 0);

@@ -43,11 +43,11 @@ namespace ValsaZa.ProductView
             }
             if (this.bShowPressItem.Equals("1"))
             {
-                this.colPressItem.Visibility = Visibility.Collapsed;
+                this.colPressItem.Visibility = Visibility.Visible;
             }
             else
             {
-                this.colPressItem.Visibility = Visibility.Visible;
+                this.colPressItem.Visibility = Visibility.Collapsed;
             }
             this.lstFYFData.Clear();
             List<DataModel> dataList = new List<DataModel>();
@@ -203,7 +203,7 @@ namespace ValsaZa.ProductView
                     index++;
                     rowIndex++;
                 }
-                using (FileStream stream = File.OpenWrite(filepath))
+                using (FileStream stream = File.Create(filepath))
                 {
                     workbook.Write(stream);
                 }

@@ -165,6 +165,7 @@ namespace ValsaZa.ProductView
 			}
 			catch
 			{
+				throw;
 			}
 		}
 		
@@ -381,7 +382,7 @@ namespace ValsaZa.ProductView
                     }
                 }
             }
-            using (FileStream file = System.IO.File.OpenWrite(filepath))
+            using (FileStream file = System.IO.File.Create(filepath))
             {
                 hssfworkbook.Write(file);
             }

@@ -375,7 +375,7 @@ namespace ValsaZa.ProductView
                     }
                 }
             }
-            using (FileStream file = System.IO.File.OpenWrite(filepath))
+            using (FileStream file = System.IO.File.Create(filepath))
             {
                 hssfworkbook.Write(file);
             }

@@ -202,6 +202,7 @@ namespace ValsaZa.ProductView
             }
             catch
             {
+                throw;
             }
         }
 
@@ -336,7 +337,7 @@ namespace ValsaZa.ProductView
                 }
             }
 
-            using (System.IO.FileStream fs = System.IO.File.OpenWrite(filepath))
+            using (System.IO.FileStream fs = System.IO.File.Create(filepath))
             {
                 hssfworkbook.Write(fs);
             }

@@ -160,9 +160,10 @@ namespace ValsaZa.ProductView
                     else
                         strTemp += "停止运行 ";
                 }
-                if (!strTemp.Equals(str))
+                if (strTemp.Length > 0 && !strTemp.Equals(str))
                     lststrContent.Add("时间:" + lstPCDData[i].dtTime.ToString("yyyy-MM-dd HH:mm:ss") + " 状态:" + strTemp);
                 str = strTemp;
+                mModel = lstPCDData[i];
             }
             return lststrContent;
         }
@@ -377,6 +378,7 @@ namespace ValsaZa.ProductView
             }
             catch
             {
+                throw;
             }
 
         }

@@ -229,7 +229,7 @@ namespace MileVan.ProductView
                 }
                 doc.Close();
             }
-            catch { }
+            catch { throw; }
         }
         /// <summary>
         /// 导出数据

@@ -439,7 +439,7 @@ namespace ElsaRa.ProductView
                 doc.Close();
             }
             catch
-            { }
+            { throw; }
         }
         public void ExportData(String filepath,String devName)
         {
@@ -586,7 +586,7 @@ namespace ElsaRa.ProductView
 
 
 
-            using (FileStream fs = File.OpenWrite(filepath))//打开一个xls文件，如果没有则自行创建
+            using (FileStream fs = File.Create(filepath))//创建xls文件，已有则覆盖
             {
                 workbook.Write(fs);   //向打开的这个xls文件中写入表并保存。
             }

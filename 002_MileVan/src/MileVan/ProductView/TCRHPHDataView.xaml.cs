@@ -255,7 +255,7 @@ namespace MileVan.ProductView
                 }
                 doc.Close();
             }
-            catch { }
+            catch { throw; }
         }
         /// <summary>
         /// 动态添加设备数据

@@ -181,6 +181,7 @@ namespace MileVan.ProductView
             }
             catch
             {
+                throw;
             }
         }
         public void SafeDataToExcel(string filepath,string devName)

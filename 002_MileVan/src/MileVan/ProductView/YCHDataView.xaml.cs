@@ -198,6 +198,7 @@ namespace MileVan.ProductView
             }
             catch
             {
+                throw;
             }
         }
 

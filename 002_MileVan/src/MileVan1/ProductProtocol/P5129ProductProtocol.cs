@@ -68,9 +68,9 @@ namespace MileVan.ProductProtocol
             dataVales = data[iDecVal];
             iDecVal += 1;
             if (dataVales == 0)
-                mDataModel.tmUnit = "RPM";
+                mDataModel.sdUnit = "RPM";
             else
-                mDataModel.tmUnit = "Hz";
+                mDataModel.sdUnit = "Hz";
             
             //控制方式  0转速 1频率
             dataVales = data[iDecVal];

@@ -62,7 +62,7 @@ namespace MileVan.ProductProtocol
             mDataModel.UpdateTime = dt.ToString("yyyy-MM-dd HH:mm:ss");
             mDataModel.DevCode = "5130";
 
-            dataVales = data[iDecVal];
+            dataVales = (short)((data[iDecVal] << 8) + data[iDecVal + 1]);
             iDecVal += 2;
             if (dataVales == 0)
                 mDataModel.wdUnit = "℃";

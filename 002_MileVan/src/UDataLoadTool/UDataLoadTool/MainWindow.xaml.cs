@@ -147,6 +147,9 @@ namespace MileVan
             }
 
             Refresh();
+            // 新界面为空，重新加载已打开的数据文件
+            if (bLoadDataFinished && !(m_filePath.Contains("LOG") || m_filePath.Contains("log") || m_filePath.Contains("Log")))
+                new Thread(new ThreadStart(loadDataTask)).Start();
         }
 
         /// <summary>
@@ -1213,83 +1216,93 @@ namespace MileVan
             var strings = strProductID.Split(new char[] { '-' });
 
             string str = strings[0];
-            switch (str)
+            try
             {
-                case "0256":
-                    mPCDHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "0257":
-                    mSHHHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "0273":
-                    mSHRHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4353":
-                    mYPXHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "5125":
-                    mFYFHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "5377":
-                    mLHRHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4354":
-                    mPACHBHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4352":
-                case "4355":
-                    mHWHSHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "5122":
-                    mYCHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4608":
-                    mCO2HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4609":
-                    mTCRHPHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "0048":
-                    mUAPKHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "5248":
-                    mYJSDHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "0258":
-                    mPCDD9000HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "0272":
-                    mPRD9000HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "0274":
-                    mPRHPHDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "5126":
-                    mP1406HDataView.ExportData(path, tbDevName.Text);
-                    break;
+                switch (str)
+                {
+                    case "0256":
+                        mPCDHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "0257":
+                        mSHHHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "0273":
+                        mSHRHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4353":
+                        mYPXHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "5125":
+                        mFYFHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "5377":
+                        mLHRHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4354":
+                        mPACHBHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4352":
+                    case "4355":
+                        mHWHSHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "5122":
+                        mYCHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4608":
+                        mCO2HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4609":
+                        mTCRHPHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "0048":
+                        mUAPKHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "5248":
+                        mYJSDHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "0258":
+                        mPCDD9000HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "0272":
+                        mPRD9000HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "0274":
+                        mPRHPHDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "5126":
+                        mP1406HDataView.ExportData(path, tbDevName.Text);
+                        break;
 
-                case "0276":
-                    mP0276HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4610":
-                    mP4610HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4866":
-                    mP4866HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "0275":
-                    mP0275HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "5129":
-                    mP5129HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "5130":
-                    mP5130HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                case "4611":
-                    mP4611HDataView.ExportData(path, tbDevName.Text);
-                    break;
-                default:break;
+                    case "0276":
+                        mP0276HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4610":
+                        mP4610HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4866":
+                        mP4866HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "0275":
+                        mP0275HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "5129":
+                        mP5129HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "5130":
+                        mP5130HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    case "4611":
+                        mP4611HDataView.ExportData(path, tbDevName.Text);
+                        break;
+                    default:break;
+                }
+            }
+            catch (Exception ex)
+            {
+                if (CommonInterface.language.Equals("英文"))
+                    MessageBox.Show("Export failed: " + ex.Message);
+                else
+                    MessageBox.Show("数据导出失败: " + ex.Message);
             }
         }
 

@@ -99,12 +99,14 @@ namespace ValsaZa
                 mDataModel.TempMaxVal = shtU16Data;
             else
                 mDataModel.TempMaxVal = (short)(shtU16Data / iMutity);
+            iMaxTempVal = mDataModel.TempMaxVal;
             shtU16Data = (short)((data[iIndex] << 8) + data[iIndex + 1]);//最小温度值 0x1005
             iIndex += 2;
             if (iMutity == 1)
                 mDataModel.TempMinVal = shtU16Data;
             else
                 mDataModel.TempMinVal = (short)(shtU16Data / iMutity);
+            iMinTempVal = mDataModel.TempMinVal;
             shtU16Data = (short)((data[iIndex] << 8) + data[iIndex + 1]);//产品设置值 0x1006
             iIndex += 2;
             if (iMutity == 1)
@@ -439,7 +441,7 @@ namespace ValsaZa
                         int iCount = jo["data"].Count();
                         if (iCount > 0)
                         {
-                            sqlResult = String.Format("UPDATE `0257-devstatetable` Set TempError='{0}', HighTemp='{1}', LowTemp='{2}',DefrostOpen='{3}',SolenoidOpen='{4}',LightingOpen='{5}',SterilizeOpen='{6}',FanOpen='{7}',Running='{8}',DataStatus='{9}',UpdateTime='{10}' where ProductID='{11}'",
+                            sqlResult = String.Format("UPDATE `0257-devstatetable` Set TempError='{0}', HighTemp='{1}', LowTemp='{2}',DefrostOpen='{3}',SolenoidOpen='{4}',FanOpen='{5}',LightingOpen='{6}',SterilizeOpen='{7}',Running='{8}',DataStatus='{9}',UpdateTime='{10}' where ProductID='{11}'",
                                 EscapeSqlValue(jo["data"][0]["TE"].ToString()), EscapeSqlValue(jo["data"][0]["HT"].ToString()), EscapeSqlValue(jo["data"][0]["LT"].ToString()), EscapeSqlValue(jo["data"][0]["TO"].ToString()), EscapeSqlValue(jo["data"][0]["SO"].ToString()), EscapeSqlValue(jo["data"][0]["FO"].ToString()), EscapeSqlValue(jo["data"][0]["LO"].ToString()), EscapeSqlValue(jo["data"][0]["STO"].ToString()), EscapeSqlValue(jo["data"][0]["RS"].ToString()), EscapeSqlValue(jo["data"][0]["NCS"].ToString()), EscapeSqlValue(jo["data"][0]["UT"].ToString()), EscapeSqlValue(productID));
                            
                         }

@@ -196,7 +196,7 @@ namespace MileVan.ProductView
 
             }
 
-            using (FileStream file = File.OpenWrite(filepath))
+            using (FileStream file = File.Create(filepath))
             {
                 workbook.Write(file);
             }
@@ -285,6 +285,7 @@ namespace MileVan.ProductView
             }
             catch
             {
+                throw;
             }
         }
 

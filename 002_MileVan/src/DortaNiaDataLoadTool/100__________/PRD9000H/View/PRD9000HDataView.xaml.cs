@@ -185,7 +185,7 @@ namespace MileVan.ProductView
 
             }
 
-            using (var file = File.OpenWrite(filepath))
+            using (var file = File.Create(filepath))
             {
                 workbook.Write(file);
             }
@@ -277,6 +277,7 @@ namespace MileVan.ProductView
             }
             catch
             {
+                throw;
             }
         }
 

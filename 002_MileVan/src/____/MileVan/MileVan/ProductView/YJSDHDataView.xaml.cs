@@ -176,8 +176,7 @@ namespace MileVan.ProductView
             }
             catch
             {
-
-
+                throw;
             }
         }
 
