@@ -23,7 +23,7 @@ namespace MileVan.Tests
             payload[1] = 0x02; payload[2] = 0x8F;   // MTemp 65.5
             byte[] record = ProtocolTests.Record("5122", payload);
             protocol.GetRealDataSQLFromData(record, record.Length, productID);
-            string insert = (string)protocol.GetType().GetMethod("GetInsertHistorySQLFromData").Invoke(protocol, new object[] { record, record.Length, productID });
+            string insert = ProtocolTests.Call(protocol, "GetInsertHistorySQLFromData", record, record.Length, productID);
             Assert.True(db.ExecSQLState(insert));
 
             var rows = db.QueryRecord(string.Format("SELECT SampTime, MTemp FROM [{0}-hdtable]", productID));
