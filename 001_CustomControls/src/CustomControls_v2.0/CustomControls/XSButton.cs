@@ -25,31 +25,31 @@ namespace CustomControls
 			set { SetValue(GlowColorProperty, value); }
 		}
 
-		public new CornerRadius CornerRadius
+		public CornerRadius CornerRadius
 		{
 			get { return (CornerRadius)GetValue(CornerRadiusProperty); }
 			set { SetValue(CornerRadiusProperty, value); }
 		}
 
-		public new Brush OuterBorderBrush
+		public Brush OuterBorderBrush
 		{
 			get { return (Brush)GetValue(OuterBorderBrushProperty); }
 			set { SetValue(OuterBorderBrushProperty, value); }
 		}
 
-		public new Thickness OuterBorderThickness
+		public Thickness OuterBorderThickness
 		{
 			get { return (Thickness)GetValue(OuterBorderThicknessProperty); }
 			set { SetValue(OuterBorderThicknessProperty, value); }
 		}
 
-		public new Brush InnerBorderBrush
+		public Brush InnerBorderBrush
 		{
 			get { return (Brush)GetValue(InnerBorderBrushProperty); }
 			set { SetValue(InnerBorderBrushProperty, value); }
 		}
 
-		public new Thickness InnerBorderThickness
+		public Thickness InnerBorderThickness
 		{
 			get { return (Thickness)GetValue(InnerBorderThicknessProperty); }
 			set { SetValue(InnerBorderThicknessProperty, value); }
