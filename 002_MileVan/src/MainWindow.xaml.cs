@@ -107,7 +107,7 @@ namespace MileVan
                 }
 
                 CommonInterface.language = "中文";
-                string requestedCulture = $"language\\zh-cn.xaml";
+                string requestedCulture = "language\\zh-cn.xaml";
                 var resourceDictionary = dictionaryList.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedCulture));
                 Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary);
                 Application.Current.Resources.MergedDictionaries.Add(resourceDictionary);
@@ -123,7 +123,7 @@ namespace MileVan
                 }
 
                 CommonInterface.language = "英文";
-                string requestedCulture = $"language\\en-us.xaml";
+                string requestedCulture = "language\\en-us.xaml";
                 var resourceDictionary = dictionaryList.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedCulture));
                 Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary);
                 Application.Current.Resources.MergedDictionaries.Add(resourceDictionary);
@@ -161,7 +161,7 @@ namespace MileVan
             mSHRHDataView = new SHRHDataView();
             mYPXHDataView = new YPXHDataView();
             mFYFHDataView = new FYFHDataView();
-            mLHRHDataView = new LHRHHDataView(); ;
+            mLHRHDataView = new LHRHHDataView();
             mHWHSHDataView = new HWHSHDataView();
             mPACHBHDataView = new PACHBHDataView();
             mCO2HDataView = new CO2HDataView();

@@ -118,7 +118,7 @@ namespace MileVan.ProductView
                 for (int i = 0; i < mColumnHeaderText.Count; i++)
                 {
                     row1.CreateCell(i + 1).SetCellValue(mColumnHeaderText[i]);
-                    row1.GetCell(i + 1).CellStyle = style; ;
+                    row1.GetCell(i + 1).CellStyle = style;
                 }
 
                 int lens = len - n * 60000 > 60000 ? 60000 : len - n * 60000; //excel最大支持65536行

@@ -97,9 +97,9 @@ namespace MileVan.ProductView
             //水平居中对齐
             style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
-            for (int num = 0; num < iCount / 60000 + 1; num++)
+            for (int page = 0; page < iCount / 60000 + 1; page++)
             {
-                ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", num + 1));
+                ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
  
                 int offset = 0;
@@ -133,12 +133,12 @@ namespace MileVan.ProductView
                 IRow headerRow = sheet.CreateRow(offset);
                 headerRow.CreateCell(0).SetCellValue(rowID);
                 headerRow.GetCell(0).CellStyle = style;
-                for (int num2 = 0; num2 < mColumnHeaderText.Count; num2++)
+                for (int j = 0; j < mColumnHeaderText.Count; j++)
                 {
-                    headerRow.CreateCell(num2 + 1).SetCellValue(mColumnHeaderText[num2]);
-                    headerRow.GetCell(num2 + 1).CellStyle = style;
+                    headerRow.CreateCell(j + 1).SetCellValue(mColumnHeaderText[j]);
+                    headerRow.GetCell(j + 1).CellStyle = style;
                 }
-                int curCSV = iCount - num * 60000;
+                int curCSV = iCount - page * 60000;
                 if (curCSV > 60000)
                     curCSV = 60000;
                 offset++;
@@ -148,25 +148,25 @@ namespace MileVan.ProductView
 
                     dataRow.CreateCell(0).SetCellValue((i + 1).ToString());
                     dataRow.GetCell(0).CellStyle = style;
-                    dataRow.CreateCell(1).SetCellValue(lstDataModel[i + num * 60000].UpdateTime);
+                    dataRow.CreateCell(1).SetCellValue(lstDataModel[i + page * 60000].UpdateTime);
                     dataRow.GetCell(1).CellStyle = style;
-                    dataRow.CreateCell(2).SetCellValue(lstDataModel[i + num * 60000].wdPV);
+                    dataRow.CreateCell(2).SetCellValue(lstDataModel[i + page * 60000].wdPV);
                     dataRow.GetCell(2).CellStyle = style;
-                    dataRow.CreateCell(3).SetCellValue(lstDataModel[i + num * 60000].wdSV);
+                    dataRow.CreateCell(3).SetCellValue(lstDataModel[i + page * 60000].wdSV);
                     dataRow.GetCell(3).CellStyle = style;
-                    dataRow.CreateCell(4).SetCellValue(lstDataModel[i + num * 60000].co2PV);
+                    dataRow.CreateCell(4).SetCellValue(lstDataModel[i + page * 60000].co2PV);
                     dataRow.GetCell(4).CellStyle = style;
-                    dataRow.CreateCell(5).SetCellValue(lstDataModel[i + num * 60000].co2SV);
+                    dataRow.CreateCell(5).SetCellValue(lstDataModel[i + page * 60000].co2SV);
                     dataRow.GetCell(5).CellStyle = style;
-                    dataRow.CreateCell(6).SetCellValue(lstDataModel[i + num * 60000].o2PV);
+                    dataRow.CreateCell(6).SetCellValue(lstDataModel[i + page * 60000].o2PV);
                     dataRow.GetCell(6).CellStyle = style;
-                    dataRow.CreateCell(7).SetCellValue(lstDataModel[i + num * 60000].o2SV);
+                    dataRow.CreateCell(7).SetCellValue(lstDataModel[i + page * 60000].o2SV);
                     dataRow.GetCell(7).CellStyle = style;
-                    dataRow.CreateCell(8).SetCellValue(lstDataModel[i + num * 60000].hdPV);
+                    dataRow.CreateCell(8).SetCellValue(lstDataModel[i + page * 60000].hdPV);
                     dataRow.GetCell(8).CellStyle = style;
-                    dataRow.CreateCell(9).SetCellValue(lstDataModel[i + num * 60000].rts);
+                    dataRow.CreateCell(9).SetCellValue(lstDataModel[i + page * 60000].rts);
                     dataRow.GetCell(9).CellStyle = style;
-                    dataRow.CreateCell(10).SetCellValue(lstDataModel[i + num * 60000].bjState);
+                    dataRow.CreateCell(10).SetCellValue(lstDataModel[i + page * 60000].bjState);
                     dataRow.GetCell(10).CellStyle = style; 
                     offset++;
                 } 
