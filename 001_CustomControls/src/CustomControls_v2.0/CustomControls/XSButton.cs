@@ -21,7 +21,7 @@ namespace CustomControls
 
 		public Brush GlowColor
 		{
-			get { return (SolidColorBrush)GetValue(GlowColorProperty); }
+			get { return (Brush)GetValue(GlowColorProperty); }
 			set { SetValue(GlowColorProperty, value); }
 		}
 
@@ -88,7 +88,7 @@ namespace CustomControls
 			OuterBorderThicknessProperty = DependencyProperty.Register("OuterBorderThickness", typeof(Thickness), typeof(XSButton));
 			InnerBorderBrushProperty = DependencyProperty.Register("InnerBorderBrush", typeof(Brush), typeof(XSButton));
 			InnerBorderThicknessProperty = DependencyProperty.Register("InnerBorderThickness", typeof(Thickness), typeof(XSButton));
-			GlowColorProperty = DependencyProperty.Register("GlowColor", typeof(SolidColorBrush), typeof(XSButton));
+			GlowColorProperty = DependencyProperty.Register("GlowColor", typeof(Brush), typeof(XSButton));
 			HighlightAppearanceProperty = DependencyProperty.Register("HighlightAppearance", typeof(ControlTemplate), typeof(XSButton));
 			HighlightMarginProperty = DependencyProperty.Register("HighlightMargin", typeof(Thickness), typeof(XSButton));
 			HighlightBrightnessProperty = DependencyProperty.Register("HighlightBrightness", typeof(byte), typeof(XSButton));
