@@ -49,10 +49,11 @@ namespace MileVan
         {
             bool bHasGetInfo = false;
             IProductProtocol iprotocol = null;
+            BinaryReader binReader = null;
 
             try
             {
-                BinaryReader binReader = new BinaryReader(new FileStream(m_filePath, FileMode.Open, FileAccess.Read, FileShare.Read));
+                binReader = new BinaryReader(new FileStream(m_filePath, FileMode.Open, FileAccess.Read, FileShare.Read));
                 binReader.BaseStream.Seek(0, SeekOrigin.Begin);             //将文件指针设置到文件开始位置
 
                 byte[] buf = new byte[1048576];
@@ -202,6 +203,11 @@ namespace MileVan
                     System.Windows.MessageBox.Show("日志加载失败: " + ex.Message, "提示");
                 }));
             }
+            finally
+            {
+                if (binReader != null)
+                    binReader.Close();
+            }
         }
 
         private PdfPCell GetCell(string content, bool bCenter = true)
@@ -209,7 +215,7 @@ namespace MileVan
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = PdfPCell.ALIGN_CENTER;
+                cell.VerticalAlignment = PdfPCell.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = PdfPCell.ALIGN_CENTER;
             }
             return cell;
@@ -217,12 +223,14 @@ namespace MileVan
 
         private void SafeDataToPdf(string filepath)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle rectPageSize = new Rectangle(895, 1242);//自定义大小
 
                 Document document = new Document(rectPageSize, 1, 1, 30, 30);
-                PdfWriter pdfWriter = PdfWriter.GetInstance(document, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter pdfWriter = PdfWriter.GetInstance(document, stream);
                 document.Open();
 
                 int recordNum = 0;
@@ -244,12 +252,12 @@ namespace MileVan
                     table.AddCell(GetCell((i + 1).ToString()));
 
                     PdfPCell cell = new PdfPCell(new Phrase(logDataView[i].recordTime, mFont));
-                    cell.VerticalAlignment = PdfPCell.ALIGN_CENTER;
+                    cell.VerticalAlignment = PdfPCell.ALIGN_MIDDLE;
                     cell.HorizontalAlignment = PdfPCell.ALIGN_CENTER;
                     table.AddCell(cell);
 
                     cell = new PdfPCell(new Phrase(logDataView[i].content, mFont));
-                    cell.VerticalAlignment = PdfPCell.ALIGN_CENTER;
+                    cell.VerticalAlignment = PdfPCell.ALIGN_MIDDLE;
                     cell.HorizontalAlignment = PdfPCell.ALIGN_CENTER;
                     table.AddCell(cell);
 
@@ -260,6 +268,11 @@ namespace MileVan
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
         }
 
@@ -281,7 +294,7 @@ namespace MileVan
             NPOI.SS.UserModel.ICellStyle styleh = workbook.CreateCellStyle();
             styleh.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;   //设定字体对其方式 
 
-            for (int page = 0; page < (recordCount / 60000 + 1); page++)
+            for (int page = 0; page < ((recordCount - 1) / 60000 + 1); page++)
             {
                 NPOI.SS.UserModel.ISheet sheet = workbook.CreateSheet(string.Format("第{0}页", page + 1));
                 int rowIndex = 0; //表示行号，相同的行号只能有一个，多次覆盖之前的

@@ -965,9 +965,10 @@ namespace MileVan
             bLoadDataFinished = false;
             mDataView.Clear();
             IProductProtocol mIProtocol = null;
+            BinaryReader reader = null;
             try
             {
-                BinaryReader reader = new BinaryReader(new FileStream(m_filePath, FileMode.Open, FileAccess.Read, FileShare.Read));
+                reader = new BinaryReader(new FileStream(m_filePath, FileMode.Open, FileAccess.Read, FileShare.Read));
                 reader.BaseStream.Seek(0, SeekOrigin.Begin);
 
                 byte[] buffer = new byte[1024 * 1024];
@@ -1151,12 +1152,21 @@ namespace MileVan
                 }));
                 
             }
-            catch
+            catch (Exception ex)
             {
                 gdLoading.Dispatcher.Invoke(new Action(() =>
                 {
                     gdLoading.Visibility = Visibility.Hidden;                       //关闭加载中提示
+                    if (CommonInterface.language.Equals("英文"))
+                        MessageBox.Show("Load failed: " + ex.Message);
+                    else
+                        MessageBox.Show("数据加载失败: " + ex.Message);
                 }));
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
             }
         }
 

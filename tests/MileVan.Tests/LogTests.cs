@@ -15,6 +15,16 @@ namespace MileVan.Tests
             LogDataModel model = Assert.IsType<LogDataModel>(log);
             Assert.Equal("2024-05-06 07:08:09", model.recordTime);
             Assert.Equal("开启运行", model.content);
+
+            // a code outside the table after it does not keep the earlier text
+            foreach (string code in new[] { "4611", "5130" })
+            {
+                IProductProtocol protocol = CGlobalVar.GetProtocolTypeFromGaugeCode(code);
+                record = code == "4611" ? ProtocolTests.Record(code, 9) : ProtocolTests.Record(code, 0, 9);
+                protocol.GetLogDataFromFile(record, record.Length, code + "-MAC-01");
+                record = code == "4611" ? ProtocolTests.Record(code, 99) : ProtocolTests.Record(code, 0, 99);
+                Assert.Equal("", Assert.IsType<LogDataModel>(protocol.GetLogDataFromFile(record, record.Length, code + "-MAC-01")).content);
+            }
         }
 
         [Fact]

@@ -260,6 +260,8 @@ namespace MileVan.ProductProtocol
                 logDataModel.content = "CO2传感器通讯故障解除";
             else if (bv == 57)
                 logDataModel.content = "CO2传感器故障解除";
+            else
+                logDataModel.content = "";
             return logDataModel;
         }
     }

@@ -315,7 +315,8 @@ namespace MileVan.ProductProtocol
                 logDataModel.content = "门温上偏差恢复";
             else if (dataVales == 42)
                 logDataModel.content = "功率模块恢复";
-             
+            else
+                logDataModel.content = "";
 
             return logDataModel;
         }

@@ -86,14 +86,14 @@ namespace MileVan.ProductProtocol
 
             mReadIndex = (short)((data[mLen] << 8) + data[mLen + 1]);
             mLen += 2;
-            if (mDataModel.wdBits == 0)
+            if (mDataModel.wdBits == 1)
                 mDataModel.wdMax = mReadIndex.ToString();
             else
                 mDataModel.wdMax = ((double)mReadIndex / (double)mDataModel.wdBits).ToString("#0.0");
 
             mReadIndex = (short)((data[mLen] << 8) + data[mLen + 1]);
             mLen += 2;
-            if (mDataModel.wdBits == 0)
+            if (mDataModel.wdBits == 1)
                 mDataModel.wdMin = mReadIndex.ToString();
             else
                 mDataModel.wdMin = ((double)mReadIndex / (double)mDataModel.wdBits).ToString("#0.0");

@@ -78,7 +78,7 @@ namespace MileVan.ProductView
             ICellStyle style = book.CreateCellStyle();
             style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
-            for (int n = 0; n < len / (60000) + 1; n++)
+            for (int n = 0; n < (len - 1) / (60000) + 1; n++)
             {
                 ISheet sheet = book.CreateSheet(devName + string.Format("第{0}页", n + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
@@ -154,19 +154,21 @@ namespace MileVan.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = Element.ALIGN_CENTER;
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = Element.ALIGN_CENTER;
             }
             return cell;
         }
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle rectPageSize = new Rectangle(895f, 1242f);
                 Document doc = new Document(rectPageSize, 1, 1, 30, 30);
 
-                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(doc, stream);
                 doc.Open();
                 PdfPTable table = new PdfPTable(1);
                 table.AddCell(GetCell(devName));
@@ -209,6 +211,11 @@ namespace MileVan.ProductView
             catch (Exception ex)
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
         }
         public void ExportData(string filepath, string devName)

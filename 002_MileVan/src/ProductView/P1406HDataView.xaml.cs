@@ -95,7 +95,7 @@ namespace MileVan.ProductView
             //水平居中对齐
             style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
-            for (int page = 0; page < iCount / 60000 + 1; page++)
+            for (int page = 0; page < (iCount - 1) / 60000 + 1; page++)
             {
                 ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
@@ -194,11 +194,13 @@ namespace MileVan.ProductView
 
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle rec = new Rectangle(895, 1242);
                 Document doc = new Document(rec, 1, 1, 30, 30);
-                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(doc, stream);
                 doc.Open();
                 PdfPTable table = new PdfPTable(1);
                 table.AddCell(GetCell(devName, true));
@@ -245,6 +247,11 @@ namespace MileVan.ProductView
                 doc.Close();
             }
             catch (Exception ex) { throw; }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+            }
         }
         #endregion
         #region 导出数据

@@ -102,7 +102,7 @@ namespace MileVan.ProductView
             ICellStyle leftstyle = workBook.CreateCellStyle();
             //左对齐、居中等的设置跟ＷＯＲＤ表格一致
             leftstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
-            int pageCount = dCount / 60000 + 1;
+            int pageCount = (dCount - 1) / 60000 + 1;
             for (int pointPage = 0; pointPage < pageCount; pointPage++)
             {
                 ISheet sheet = workBook.CreateSheet(devName + string.Format("第{0}页", pointPage + 1));
@@ -191,7 +191,7 @@ namespace MileVan.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = Element.ALIGN_CENTER;
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = Element.ALIGN_CENTER;
             }
             return cell;
@@ -205,12 +205,14 @@ namespace MileVan.ProductView
 
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle pageSize = new Rectangle(895, 1242);
 
                 Document doc = new Document(pageSize, 1f, 1f, 30, 30);
-                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(doc, stream);
 
                 doc.Open();
 
@@ -260,6 +262,11 @@ namespace MileVan.ProductView
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
 
         }

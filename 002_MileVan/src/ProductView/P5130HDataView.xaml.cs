@@ -69,7 +69,7 @@ namespace MileVan.ProductView
             workbook.SummaryInformation = sumInfo;
             ICellStyle cellStyle = workbook.CreateCellStyle();
             cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
-            for (int k = 0; k < (iTotalCount / 60000 + 1); k++)
+            for (int k = 0; k < ((iTotalCount - 1) / 60000 + 1); k++)
             {
                 ISheet sheet1 = workbook.CreateSheet(devName + string.Format("第{0}页", k + 1));
                 sheet1.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
@@ -157,7 +157,7 @@ namespace MileVan.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = PdfPCell.ALIGN_CENTER;
+                cell.VerticalAlignment = PdfPCell.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = PdfPCell.ALIGN_CENTER;
             }
             return cell;
@@ -172,6 +172,7 @@ namespace MileVan.ProductView
         private string sthOperator = "操作人";
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 //设置纸张方向  Rectangle是一个矩形区域，这边是设置页面为一个矩形，你可以给这个矩形定义不同的尺寸
@@ -180,7 +181,8 @@ namespace MileVan.ProductView
                 Document doc = new Document(pageSize, 1, 1, 30, 30);
 
                 //3.设置输出路径
-                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(doc, stream);
 
                 //4.打开文档
                 doc.Open();
@@ -225,6 +227,11 @@ namespace MileVan.ProductView
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
         }
         public void ExportData(string filepath, string devName)

@@ -103,7 +103,7 @@ namespace MileVan.ProductView
 
 
 
-            int sheetsize = maxrow / 60000 + 1;
+            int sheetsize = (maxrow - 1) / 60000 + 1;
 
             int i, j;
             int irow;
@@ -216,7 +216,7 @@ namespace MileVan.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = Element.ALIGN_CENTER;
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = Element.ALIGN_CENTER;
             }
             return cell;
@@ -224,13 +224,15 @@ namespace MileVan.ProductView
 
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle rect = new Rectangle(595, 842);
 
                 // 创建
                 iTextSharp.text.Document doc = new iTextSharp.text.Document(rect, 1, 1, 30, 30);
-                PdfWriter write = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter write = PdfWriter.GetInstance(doc, stream);
                 doc.Open();
 
 
@@ -286,6 +288,11 @@ namespace MileVan.ProductView
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
         }
 

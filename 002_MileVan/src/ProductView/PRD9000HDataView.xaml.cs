@@ -87,7 +87,7 @@ namespace MileVan.ProductView
             ICellStyle cstyle = workbook.CreateCellStyle();
             cstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center; // 居中 
 
-            int sheetsize = maxrow / 60000 + 1;
+            int sheetsize = (maxrow - 1) / 60000 + 1;
 
             int i, j;
             int irow;
@@ -204,7 +204,7 @@ namespace MileVan.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = Element.ALIGN_CENTER;
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = Element.ALIGN_CENTER;
             }
             return cell;
@@ -212,13 +212,15 @@ namespace MileVan.ProductView
 
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle rect = new Rectangle(895, 1242);
 
                 // 创建
                 iTextSharp.text.Document doc = new iTextSharp.text.Document(rect, 1, 1, 30, 30);
-                PdfWriter write = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter write = PdfWriter.GetInstance(doc, stream);
                 doc.Open();
 
 
@@ -278,6 +280,11 @@ namespace MileVan.ProductView
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
         }
 

@@ -74,7 +74,7 @@ namespace MileVan.ProductView
             //列标题样式
             ICellStyle cs = workbook.CreateCellStyle();
             cs.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
-            for (int i = 0; i < (count / 60000) + 1; i++)
+            for (int i = 0; i < ((count - 1) / 60000) + 1; i++)
             {
                 var sheet = workbook.CreateSheet(devName + string.Format("第{0}页", i + 1));//创建一个Sheet
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));//合并单元格
@@ -166,7 +166,7 @@ namespace MileVan.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = Element.ALIGN_CENTER;
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = Element.ALIGN_CENTER;
             }
             return cell;
@@ -179,13 +179,14 @@ namespace MileVan.ProductView
         /// <param name="devName"></param>
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle rec = new Rectangle(895, 1242);//设置纸张大小
                 //创建并打开文档文件
                 Document doc = new Document(rec, 1F, 1F, 30F, 30F);
-                PdfWriter write = PdfWriter.GetInstance(doc,
-                    new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter write = PdfWriter.GetInstance(doc, stream);
                 doc.Open();
 
                 //设置标题
@@ -230,6 +231,11 @@ namespace MileVan.ProductView
                 doc.Close();
             }
             catch { throw; }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+            }
         }
         /// <summary>
         /// 导出数据

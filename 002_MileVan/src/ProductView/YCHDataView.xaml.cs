@@ -129,7 +129,7 @@ namespace MileVan.ProductView
             PdfPCell mCell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                mCell.VerticalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
+                mCell.VerticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
                 mCell.HorizontalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
             }
             return mCell;
@@ -142,11 +142,13 @@ namespace MileVan.ProductView
 
         private void SafeDataToPdf(string filepath,string devName)
         {
+            FileStream stream = null;
             try
             {
                 var pageSize = new iTextSharp.text.Rectangle(895, 1242);
                 Document doc2 = new Document(pageSize, 1, 1, 30, 30);
-                PdfWriter pdfWriter = PdfWriter.GetInstance(doc2, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter pdfWriter = PdfWriter.GetInstance(doc2, stream);
                 doc2.Open();
 
                 PdfPTable table0 = new PdfPTable(1);
@@ -200,6 +202,11 @@ namespace MileVan.ProductView
             {
                 throw;
             }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+            }
         }
 
         public void SafeDataToExcel(string filepath, string devName)
@@ -220,7 +227,7 @@ namespace MileVan.ProductView
             NPOI.SS.UserModel.ICellStyle style = file.CreateCellStyle();
             style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
-            for (int j = 0; j < iCount / 60000 + 1; j++)
+            for (int j = 0; j < (iCount - 1) / 60000 + 1; j++)
             {
                 NPOI.SS.UserModel.ISheet sheet1 = file.CreateSheet(devName + string.Format("第{0}页", j + 1));
                 sheet1.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 7));

@@ -105,7 +105,7 @@ namespace MileVan.ProductView
 
             if (bCenter)
             {
-                cell.VerticalAlignment = PdfPCell.ALIGN_CENTER;
+                cell.VerticalAlignment = PdfPCell.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = PdfPCell.ALIGN_CENTER;
             }
 
@@ -114,12 +114,14 @@ namespace MileVan.ProductView
 
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle page = new Rectangle(895f, 1242f);
 
                 Document doc = new Document(page, 1, 1, 30, 30);
-                PdfWriter wr = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter wr = PdfWriter.GetInstance(doc, stream);
 
                 doc.Open();
 
@@ -178,6 +180,11 @@ namespace MileVan.ProductView
             {
                 throw;
             }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+            }
         }
 
         public void SafeDataToExcel(string filepath, string devName)
@@ -201,7 +208,7 @@ namespace MileVan.ProductView
             ICellStyle csHeader = wk.CreateCellStyle();
             csHeader.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
-            for (int iPart = 0; iPart < iTatal / 60000 + 1; iPart++)
+            for (int iPart = 0; iPart < (iTatal - 1) / 60000 + 1; iPart++)
             {
                 string strSheetName = devName + string.Format("第{0}页", iPart + 1);
                 ISheet sheet = wk.CreateSheet(strSheetName);

@@ -163,7 +163,7 @@ namespace ValsaZa
             string error = CGlobalVar.ToBinaryString(iCurrentSysError);
             sqlResult = String.Format("UPDATE `0256-devstatetable` Set TempError='{0}', HighTemp='{1}', LowTemp='{2}',GateState='{3}',LowWaterLevel='{4}',HighWaterLevel='{5}',Running='{6}' where ProductID='{7}'",
                 error[15], error[14], error[13], error[12], error[11], error[10], error[9], EscapeSqlValue(ProductID));
-            iRunningState = (short)(error[9]-30);
+            iRunningState = (short)(error[9] - '0');
             return sqlResult;
         }
 

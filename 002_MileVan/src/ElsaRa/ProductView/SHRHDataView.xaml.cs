@@ -177,7 +177,7 @@ namespace ElsaRa.ProductView
         }
         public void UpdateSHRHStateVar(byte[] data, int iLen)
         {
-            if (iLen < 4)
+            if (iLen < 5)
                 return;
 
             int iBits1, iBits2, iBits3, iBits4, iBits5, iBits6, iBits7, iBits8;
@@ -382,7 +382,7 @@ namespace ElsaRa.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont ));
             if (bCenter)
             {
-                cell.VerticalAlignment = Element.ALIGN_CENTER;
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = Element.ALIGN_CENTER;
             }
             return cell;
@@ -390,11 +390,13 @@ namespace ElsaRa.ProductView
 
         void SafeDataToPdf(String filepath, String devName)
         {
+            FileStream stream = null;
             try
             {
                 iTextSharp.text.Rectangle pageSize = new iTextSharp.text.Rectangle(895f, 1242f);
                 Document doc = new Document(pageSize, 1f, 1f, 30f, 30f);
-                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(doc, stream);
                 doc.Open();// 打开文档
 
                 PdfPTable mTitleTableCaption = new PdfPTable(1);
@@ -440,6 +442,11 @@ namespace ElsaRa.ProductView
             }
             catch
             { throw; }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+            }
         }
         public void ExportData(String filepath,String devName)
         {
@@ -500,7 +507,7 @@ namespace ElsaRa.ProductView
             cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
 
-            int k = iCount / 60000 + 1;
+            int k = (iCount - 1) / 60000 + 1;
             for (int index = 0; index < k; index++)
             {
                 ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", index + 1));

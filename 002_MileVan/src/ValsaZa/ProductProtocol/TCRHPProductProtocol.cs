@@ -301,7 +301,7 @@ namespace ValsaZa.ProductProtocol
                 mDataModel.gswbj = a3.ToString();
                 mDataModel.mjkg = a4.ToString();
                 mDataModel.zmkg = a5.ToString();
-                mDataModel.Running = a6.ToString();
+                string running = a6.ToString();
 
                 result = "UPDATE [4608-devstatetable]\r\n   SET       zwyc = '" + mDataModel.zwyc + "',\r\n" +
                         "       mwyc = '" + mDataModel.mwyc + "',\r\n" +
@@ -316,7 +316,7 @@ namespace ValsaZa.ProductProtocol
                         "       gswbj = '" + mDataModel.gswbj + "',\r\n" +
                         "       mjkg = '" + mDataModel.mjkg + "',\r\n" +
                         "       zmkg = '" + mDataModel.zmkg + "',\r\n" +
-                        "       Running = '" + mDataModel.Running + "',\r\n" +
+                        "       Running = '" + running + "',\r\n" +
                         "       UpdateTime = '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'\r\n" +
                         " WHERE ProductID = '" + SqlText(ProductID) + "'";
                 return result;

@@ -124,7 +124,7 @@ namespace ValsaZa.ProductView
             workbook.SummaryInformation = summaryInformation;
             ICellStyle cellStyle = workbook.CreateCellStyle();
             cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
-            for (int i = 0; i < ((count / 0xea60) + 1); i++)
+            for (int i = 0; i < (((count - 1) / 0xea60) + 1); i++)
             {
                 ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", i + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
@@ -227,7 +227,7 @@ namespace ValsaZa.ProductView
             PdfPCell element = new PdfPCell(new iTextSharp.text.Phrase(content, mFont));
             if (bCenter)
             {
-                element.VerticalAlignment = 1;
+                element.VerticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
                 element.HorizontalAlignment = 1;
             }
             return element;
@@ -235,11 +235,13 @@ namespace ValsaZa.ProductView
 
         private void SafeDataToPdf(string filepath, string devName)
         {
+            FileStream stream = null;
             try
             {
                 Rectangle pageSize = new Rectangle(895f, 1242f);
                 Document document = new Document(pageSize, 1f, 1f, 30f, 30f);
-                PdfWriter.GetInstance(document, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter.GetInstance(document, stream);
                 document.Open();
                 PdfPTable titleTable = new PdfPTable(1);
                 titleTable.AddCell(this.GetCell(devName, true));
@@ -281,6 +283,11 @@ namespace ValsaZa.ProductView
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
         }
 

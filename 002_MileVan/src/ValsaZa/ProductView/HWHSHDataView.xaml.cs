@@ -105,7 +105,7 @@ namespace ValsaZa.ProductView
 			iTextSharp.text.pdf.PdfPCell cell = new iTextSharp.text.pdf.PdfPCell(new iTextSharp.text.Phrase(content, mFont));
 			if (bCenter)
 			{
-                cell.VerticalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
+                cell.VerticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
 			}
 			return cell;
@@ -113,11 +113,13 @@ namespace ValsaZa.ProductView
 
 		void SafeDataToPdf(String filepath, string devName)
 		{
+			FileStream stream = null;
 			try
 			{
 				iTextSharp.text.Rectangle pagesize = new iTextSharp.text.Rectangle(895, 1242);
 				iTextSharp.text.Document doc = new iTextSharp.text.Document(pagesize, 1, 1, 30, 30);
-				iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+				stream = new FileStream(filepath, FileMode.Create);
+				iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, stream);
 				doc.Open();
 
 				iTextSharp.text.pdf.PdfPTable table2 = new iTextSharp.text.pdf.PdfPTable(1);
@@ -166,6 +168,11 @@ namespace ValsaZa.ProductView
 			catch
 			{
 				throw;
+			}
+			finally
+			{
+				if (stream != null)
+					stream.Close();
 			}
 		}
 		
@@ -297,7 +304,7 @@ namespace ValsaZa.ProductView
             }
             else
             {
-                int iSheets = iRows / 60000+1;
+                int iSheets = (iRows - 1) / 60000+1;
                 for (int i = 0; i < iSheets; i++)
                 {
                     ISheet sheet1 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页",i+1));

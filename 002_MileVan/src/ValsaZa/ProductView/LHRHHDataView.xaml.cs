@@ -247,7 +247,7 @@ namespace ValsaZa.ProductView
             }
             else
             {
-                int iSheets = iRows / 60000+1;
+                int iSheets = (iRows - 1) / 60000+1;
                 for (int i = 0; i < iSheets; i++)
                 {
                     ISheet sheet1 = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", i + 1));

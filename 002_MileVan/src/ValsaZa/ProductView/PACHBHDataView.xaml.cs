@@ -131,7 +131,7 @@ namespace ValsaZa.ProductView
             iTextSharp.text.pdf.PdfPCell cell = new iTextSharp.text.pdf.PdfPCell(new iTextSharp.text.Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
+                cell.VerticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
             }
 
@@ -141,13 +141,15 @@ namespace ValsaZa.ProductView
         private void SafeDataToPdf(String filepath, String devName)
         {
 
+            System.IO.FileStream stream = null;
             try
             {
                 iTextSharp.text.Rectangle rec = new iTextSharp.text.Rectangle(895f, 1242f);
 
                 iTextSharp.text.Document doc = new iTextSharp.text.Document(rec, 1f, 1f, 30f, 30f);
 
-                iTextSharp.text.pdf.PdfWriter pdfWriter = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, new System.IO.FileStream(filepath, System.IO.FileMode.Create));
+                stream = new System.IO.FileStream(filepath, System.IO.FileMode.Create);
+                iTextSharp.text.pdf.PdfWriter pdfWriter = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, stream);
 
                 doc.Open();
 
@@ -204,6 +206,11 @@ namespace ValsaZa.ProductView
             {
                 throw;
             }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+            }
         }
 
         /// <summary>
@@ -238,7 +245,7 @@ namespace ValsaZa.ProductView
 
             style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;//水平位置
 
-            for (int k = 0; k < iModelCount / 60000 + 1; k++)
+            for (int k = 0; k < (iModelCount - 1) / 60000 + 1; k++)
             {
 
                 NPOI.SS.UserModel.ISheet sheet = hssfworkbook.CreateSheet(devName + string.Format("第{0}页", k + 1));

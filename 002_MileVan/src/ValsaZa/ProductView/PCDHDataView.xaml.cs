@@ -247,7 +247,7 @@ namespace ValsaZa.ProductView
             NPOI.SS.UserModel.ICellStyle contentStyle = workbook.CreateCellStyle();
             contentStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
-            for (int page = 0; page < iLen / 60000 + 1; page++)
+            for (int page = 0; page < (iLen - 1) / 60000 + 1; page++)
             {
                 NPOI.SS.UserModel.ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
@@ -326,7 +326,7 @@ namespace ValsaZa.ProductView
             PdfPCell cell = new PdfPCell(new Phrase(content, mFont));
             if (bCenter)
             {
-                cell.VerticalAlignment = 1;
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;
                 cell.HorizontalAlignment = 1;
             }
             return cell;
@@ -334,11 +334,13 @@ namespace ValsaZa.ProductView
         private void SafeDataToPdf(string filepath, string devName)
         {
 
+            FileStream stream = null;
             try
             {
                 var customPageSize = new iTextSharp.text.Rectangle(895f, 1242f);
                 Document doc = new Document(customPageSize, 1, 1, 30, 30);
-                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filepath, FileMode.Create));
+                stream = new FileStream(filepath, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(doc, stream);
                 //打开doc对象
                 doc.Open();
 
@@ -379,6 +381,11 @@ namespace ValsaZa.ProductView
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
             }
 
         }

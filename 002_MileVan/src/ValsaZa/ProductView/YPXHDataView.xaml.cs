@@ -128,7 +128,7 @@ namespace ValsaZa.ProductView
             NPOI.SS.UserModel.ICellStyle contentStyle = workbook.CreateCellStyle();
             contentStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
-            for (int page = 0; page < iLen / 60000 + 1; page++)
+            for (int page = 0; page < (iLen - 1) / 60000 + 1; page++)
             {
                 ISheet sheet = workbook.CreateSheet(devName + string.Format("第{0}页", page + 1));
                 sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 7));
